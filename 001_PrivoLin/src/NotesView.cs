@@ -1,0 +1,115 @@
+using Xamarin.Forms;
+
+namespace PrivoLin
+{
+    /// <summary>
+    /// List cell for one note: bold subject on the left, word count to its right and a tap-able
+    /// arrow at the far right, on a rounded dark grey card.
+    /// </summary>
+    public class NotesView : ViewCell
+    {
+        public Image ImgActions = new Image();
+        public CustomLabel LBSubject = new CustomLabel();
+        public CustomLabel LBWords = new CustomLabel();
+
+        private Color NotesViewColor = new Color(0x40 / 255.0, 0x40 / 255.0, 0x40 / 255.0);
+
+        public NotesView()
+        {
+            AbsoluteLayout Frame = new AbsoluteLayout()
+            {
+                WidthRequest = Settings.NotesViewWidth,
+                HeightRequest = Settings.NotesViewHeight,
+                BackgroundColor = NotesViewColor,
+            };
+
+            double x = 10;
+            double y = 5;
+
+            ImgActions = new Image()
+            {
+                HeightRequest = Frame.HeightRequest - 15,
+                Source = ImgArrow,
+                Aspect = Aspect.Fill,
+            };
+
+            // The arrow is kept at 57 percent as wide as it is tall; with a height of 40 the width
+            // is 22.8.
+            ImgActions.WidthRequest = ImgActions.HeightRequest * 57 / 100;
+
+            // Anchored 5 from the right edge, so its x depends on the width computed just above.
+            Frame.Children.Add(ImgActions, new Point(Frame.WidthRequest - (ImgActions.WidthRequest + 5), 5));
+
+            LBSubject = new CustomLabel()
+            {
+                WidthRequest = Frame.WidthRequest - (100 + x + ImgActions.WidthRequest + 10),
+                HeightRequest = Settings.CustomLabelheight * 2,
+                TextColor = Color.White,
+                FontAttributes = FontAttributes.Bold,
+                FontSize = Settings.FontSize + 1,
+                VerticalTextAlignment = TextAlignment.Center,
+                HorizontalTextAlignment = TextAlignment.Start,
+            };
+
+            LBSubject.SetBinding(CustomLabel.FormattedTextProperty, new Binding("Subject", BindingMode.Default));
+            LBSubject.SetBinding(CustomLabel.TagProperty, new Binding("Tag", BindingMode.Default));
+
+            Point point = new Point(x, y);
+            Frame.Children.Add(LBSubject, point);
+
+            LBWords = new CustomLabel()
+            {
+                WidthRequest = 100,
+                HeightRequest = Settings.CustomLabelheight * 2,
+                TextColor = Color.White,
+                FontAttributes = FontAttributes.Bold,
+                FontSize = Settings.FontSize + 1,
+                VerticalTextAlignment = TextAlignment.Center,
+                HorizontalTextAlignment = TextAlignment.End,
+            };
+            LBWords.SetBinding(CustomLabel.FormattedTextProperty, new Binding("Words", BindingMode.Default));
+            // Starts where the subject area ends, so the word count sits directly before the
+            // arrow.
+            Point point2 = new Point(Frame.WidthRequest - (100 + x + 10 + ImgActions.WidthRequest), y);
+            Frame.Children.Add(LBWords, point2);
+
+            Settings.SetFont(ref Frame);
+
+            var Content = new Frame()
+            {
+                CornerRadius = 10,
+                IsClippedToBounds = true,
+                Padding = new Thickness(0, 0, 0, 0),
+                Margin = new Thickness(0, 2.5, 0, 2.5),
+
+                BackgroundColor = NotesViewColor,
+                OutlineColor = Color.Transparent,
+                Content = Frame,
+
+                WidthRequest = Frame.WidthRequest,
+                HeightRequest = Frame.HeightRequest,
+            };
+
+            ImgActions.GestureRecognizers.Add(new TapGestureRecognizer()
+            {
+                Command = new Command(() =>
+                {
+                    ImgActionsClick(int.Parse(LBSubject.Tag));
+                })
+            });
+
+            View = Content;
+
+            // Every constructed cell is registered in the shared list, including cells the list
+            // view recycles or discards.
+            Settings.NotesViewItems.Add(this);
+        }
+
+        private void ImgActionsClick(int index)
+        {
+            Settings.mainPage.DisplayActionsAsync(index);
+        }
+
+        public static ImageSource ImgArrow = ImageSource.FromResource("PrivoLin.Images.Arrow.png");
+    }
+}
