@@ -120,7 +120,7 @@ namespace PrivoLin
             ImgBack = new Image
             {
                 Aspect = Aspect.AspectFit,
-                Source = ImageSource.FromResource("PrivoLin.Images.Back.png", null)
+                Source = ImageSource.FromResource("PrivoLin.Images.Back.png")
             };
             // The back icon is a square of 43 - 10 = 33, inset by 5 from the menu bar's corner.
             ImgBack.WidthRequest = ImgBack.HeightRequest = LBTop.HeightRequest - 10;

@@ -588,7 +588,7 @@ namespace PrivoLin
                    new KeyValuePair<string, string>("data[linkedin]", ""),
                    new KeyValuePair<string, string>("data[hear_about]", ""),
                 });
-                        var response = await Settings.httpClient.PostAsync("https://portal.example/API/index.php/site/account/register", LoginContent);
+                        var response = await Settings.httpClient.PostAsync(Settings.WebsiteUrl + "site/account/register", LoginContent);
 
                         // A non-success HTTP status throws here. The catch below turns that into
                         // the "check your internet connection" message, not the server's own msg.

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 
 using Rg.Plugins.Popup.Extensions;
-using Rg.Plugins.Popup.Animations;
 using Rg.Plugins.Popup.Pages;
 
 using Xamarin.Essentials;
@@ -106,7 +105,7 @@ namespace PrivoLin
             {
                 HeightRequest = 150,
                 WidthRequest = 150,
-                Source = ImageSource.FromResource("PrivoLin.Images.login.png", null),
+                Source = ImageSource.FromResource("PrivoLin.Images.login.png"),
                 Aspect = Aspect.Fill
             };
 
@@ -171,7 +170,7 @@ namespace PrivoLin
             {
                 HeightRequest = Settings.ButtonHeight/2,
                 WidthRequest = Settings.ButtonHeight/2,
-                Source = ImageSource.FromResource("PrivoLin.Images.UserName.png", null),
+                Source = ImageSource.FromResource("PrivoLin.Images.UserName.png"),
          Aspect = Aspect.Fill
       };
 
@@ -221,7 +220,7 @@ namespace PrivoLin
             {
                 HeightRequest = Settings.ButtonHeight / 2,
                 WidthRequest = Settings.ButtonHeight / 2,
-                Source = ImageSource.FromResource("PrivoLin.Images.Password.png", null),
+                Source = ImageSource.FromResource("PrivoLin.Images.Password.png"),
                 Aspect = Aspect.Fill
             };
 
@@ -285,7 +284,7 @@ namespace PrivoLin
             {
                 HeightRequest = Settings.ButtonHeight / 2,
                 WidthRequest = Settings.ButtonHeight / 2,
-                Source = ImageSource.FromResource("PrivoLin.Images.BTLogin.png", null),
+                Source = ImageSource.FromResource("PrivoLin.Images.BTLogin.png"),
                 Aspect = Aspect.Fill
             };
 
@@ -361,7 +360,7 @@ namespace PrivoLin
             {
                 WidthRequest = W_100,
                 HeightRequest = Settings.ButtonHeight,
-                Source = ImageSource.FromResource("PrivoLin.Images.CreateAccount.png", null),
+                Source = ImageSource.FromResource("PrivoLin.Images.CreateAccount.png"),
                 Aspect = Aspect.Fill
             };
 
@@ -528,7 +527,7 @@ namespace PrivoLin
                         );
 
                     // send it
-                    var result = await Settings.httpClient.PostAsync(new Uri("https://api.example/API/index.php/site/account/login"), formContent);
+                    var result = await Settings.httpClient.PostAsync(new Uri(Settings.WebsiteUrl + "site/account/login"), formContent);
                     // A non-success status throws here. The catch below then shows the connection
                     // message, so server errors and network errors look the same to the user.
                     result.EnsureSuccessStatusCode();

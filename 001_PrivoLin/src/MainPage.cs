@@ -201,7 +201,7 @@ namespace PrivoLin
             ImgSearch = new Image
             {
                 Aspect = Aspect.AspectFit,
-                Source = ImageSource.FromResource("PrivoLin.Images.Search.png",null)
+                Source = ImageSource.FromResource("PrivoLin.Images.Search.png")
             };
             ImgSearch.WidthRequest = ImgSearch.HeightRequest = LBTop.HeightRequest - 10;
             // Right-aligned with a 10 gap, and 5 from the top. The icon is 10 shorter than the
@@ -267,7 +267,7 @@ namespace PrivoLin
             {
                 WidthRequest = (Settings.CustomLabelheight * 2) - 10,
                 HeightRequest = (Settings.CustomLabelheight * 2) - 10,
-                Source = ImageSource.FromResource("PrivoLin.Images.Add.png",null),
+                Source = ImageSource.FromResource("PrivoLin.Images.Add.png"),
                 Margin=new Thickness(0,0,0,0)
             };
             // The add icon sits at the right edge with a 10 gap. The label to its left gets the
@@ -374,7 +374,7 @@ namespace PrivoLin
             {
                 HeightRequest = hh,
                 WidthRequest = hh,
-                Source = ImageSource.FromResource("PrivoLin.Images.01 user profile-grey.png", null)
+                Source = ImageSource.FromResource("PrivoLin.Images.01 user profile-grey.png")
             };
             xx = 0 * x + ((x -hh)/2);
             ALNavigation.Children.Add(ImgAccount, new Point(xx, y));
@@ -383,7 +383,7 @@ namespace PrivoLin
             {
                 HeightRequest = hh,
                 WidthRequest = hh,
-                Source = ImageSource.FromResource("PrivoLin.Images.02 myscripts-red.png", null)
+                Source = ImageSource.FromResource("PrivoLin.Images.02 myscripts-red.png")
             };
             xx = 1 * x + ((x - hh) / 2);
             ALNavigation.Children.Add(ImgScripts, new Point(xx, y));
@@ -391,7 +391,7 @@ namespace PrivoLin
             {
                 HeightRequest = hh,
                 WidthRequest = hh,
-                Source = ImageSource.FromResource("PrivoLin.Images.03 record video -grey.png", null)
+                Source = ImageSource.FromResource("PrivoLin.Images.03 record video -grey.png")
             };
             xx = 2 * x + ((x - hh) / 2);
             ALNavigation.Children.Add(ImgRecordVideo, new Point(xx, y));
@@ -399,7 +399,7 @@ namespace PrivoLin
             {
                 HeightRequest = hh,
                 WidthRequest = hh,
-                Source = ImageSource.FromResource("PrivoLin.Images.04 settings-grey.png", null)
+                Source = ImageSource.FromResource("PrivoLin.Images.04 settings-grey.png")
             };
             xx = 3 * x + ((x - hh) / 2);
             ALNavigation.Children.Add(ImgSettings, new Point(xx, y));
@@ -756,6 +756,7 @@ namespace PrivoLin
             if (answer)
             {
                 Settings.cash.NotesDetailsList.RemoveAt(index);
+                Settings.SaveCash();
                 Settings.mainPage.NotesList = Settings.cash.NotesDetailsList;
             }
         }

@@ -143,7 +143,7 @@ namespace PrivoLin
             {
                 WidthRequest = 30,
                 HeightRequest = 30,
-                Source = ImageSource.FromResource("PrivoLin.Images.delete.png", null)
+                Source = ImageSource.FromResource("PrivoLin.Images.delete.png")
             };
             // The cancel icon sits over the right end of the search entry, on the same row.
             Container.Children.Add(ImgCancel, new Point(ESearch.WidthRequest - ImgCancel.WidthRequest, notesHeight));

@@ -56,7 +56,7 @@ namespace PrivoLin
         }
 
         public static Size OptimalSize = new Size(0, 0);
-        public static string WebsiteUrl = "https://autocue-service.example/API/index.php/";
+        public static string WebsiteUrl = Environment.GetEnvironmentVariable("PRIVOLIN_WEBSITE_URL") ?? "https://autocue-service.example/API/index.php/";
         public static List<RecordPart> RecordParts = new List<RecordPart>();
         public static string SharedFilePath = "";
         public static DateTime InstructionTime { get; set; }
@@ -102,7 +102,7 @@ namespace PrivoLin
                     new KeyValuePair<string, string>("token", "test")
                            };
                             FormUrlEncodedContent content = new FormUrlEncodedContent(values);
-                            var response = await httpClient.PostAsync(new Uri("http://autocue-service.example/API/index.php/site/account/autocue_text/" + (i == 0 ? "e" : "a") + (j + 1).ToString()), content);
+                            var response = await httpClient.PostAsync(new Uri(WebsiteUrl + "site/account/autocue_text/" + (i == 0 ? "e" : "a") + (j + 1).ToString()), content);
                             response.EnsureSuccessStatusCode();
                             var info = await response.Content.ReadAsStringAsync();
                             AutoQTextResult res = JsonConvert.DeserializeObject<AutoQTextResult>(GetJson(info));
@@ -231,7 +231,7 @@ namespace PrivoLin
                      new KeyValuePair<string, string>("token",token)
                 };
                 FormUrlEncodedContent content = new FormUrlEncodedContent(values);
-                var response = await httpClient.PostAsync(new Uri("http://autocue-service.example/API/index.php/site/member/get_data"), content);
+                var response = await httpClient.PostAsync(new Uri(WebsiteUrl + "site/member/get_data"), content);
                 response.EnsureSuccessStatusCode();
                 var info = await response.Content.ReadAsStringAsync();
                 ProfileInfoResult res = JsonConvert.DeserializeObject<ProfileInfoResult>(GetJson(info));

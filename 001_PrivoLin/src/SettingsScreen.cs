@@ -150,6 +150,7 @@ namespace PrivoLin
             }
             if( index == 4)
             {
+                Settings.resetPasswordScreen.UserId = Settings.cash.User.id;
                 Settings.resetPasswordScreen.ResetLanguage();
                 Settings.homePage.Content = Settings.resetPasswordScreen.MainLayout;
             }

@@ -12,12 +12,10 @@ using BraveLio.LogoAdder;
 using PrivoLin;
 using PrivoLin.Droid;
 
-using PrivoLin.Droid.Effect;
 
 using Java.IO;
 using Java.Lang;
 
-using Org.Mp4parser.Muxer;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 

@@ -299,7 +299,9 @@ namespace PrivoLin.Screens
 
         private void BTCreateAccountClicked()
         {
-
+            Settings.createAccountScreen.ResetScreen();
+            Settings.createAccountScreen.ResetLanguage();
+            Settings.homePage.Content = Settings.createAccountScreen.MainLayout;
         }
 
         /// <summary>

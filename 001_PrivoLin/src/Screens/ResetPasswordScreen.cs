@@ -94,9 +94,9 @@ namespace PrivoLin.Screens
 
         void BTCancelClick()
         {
-            // Reads the entry just below the top of PageStack, which is the screen this one was
-            // opened from. The stack must hold at least two entries here.
-            if(Settings.PageStack.ToArray()[Settings.PageStack.Count - 2] == Settings.settingsScreen.MainLayout)
+            // Reads the entry just below the top of PageStack (ToArray lists the top first), which is
+            // the screen this one was opened from. The stack must hold at least two entries here.
+            if(Settings.PageStack.ToArray()[1] == Settings.settingsScreen.MainLayout)
             {
                 // Opened from settings, so going back returns there instead of to login.
                 ImgBackClick();
