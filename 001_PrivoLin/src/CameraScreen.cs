@@ -79,9 +79,13 @@ namespace PrivoLin
             Settings.SetFont(ref MenuBar);
 
             STextSize.ValueChanged += STextSize_ValueChanged;
-            SSpeed.ValueChanged += (s, e) => { Settings.cash.ScriptSettings.Speed = e.NewValue; Settings.SaveCash(); };
-            SOpacity.ValueChanged += SOpacity_ValueChanged;
-            SAreaSize.ValueChanged += SAreaSize_ValueChanged;
+            SOpacity.ValueChanged += (s, e) => ALNotes.BackgroundColor = new Color(0, 0, 0, e.NewValue);
+            SAreaSize.ValueChanged += (s, e) => AbsoluteLayout.SetLayoutBounds(ALNotes, new Rectangle(0, 0, w, NotesMaxHeight * e.NewValue));
+            // Only the user's moves are stored: MainPage sets the saved values through Value too.
+            STextSize.DragCompleted += (s, e) => SaveScriptSettings();
+            SSpeed.DragCompleted += (s, e) => SaveScriptSettings();
+            SOpacity.DragCompleted += (s, e) => SaveScriptSettings();
+            SAreaSize.DragCompleted += (s, e) => SaveScriptSettings();
             ImgBack.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => home.SendBackButtonPressed()) });
             LBCancel.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => home.SendBackButtonPressed()) });
             LBScripts.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => LBScriptsClickAsync()) });
@@ -101,25 +105,16 @@ namespace PrivoLin
         void STextSize_ValueChanged(object sender, ValueChangedEventArgs e)
         {
             // MainPage sets this flag while it applies the saved size itself.
-            if (StopTextSizeEvent)
-                return;
-            LBNotes.FontSize = 8 + (e.NewValue * 17);
-            Settings.cash.ScriptSettings.TextSize = e.NewValue;
-            Settings.SaveCash();
+            if (!StopTextSizeEvent)
+                LBNotes.FontSize = 8 + (e.NewValue * 17);
         }
 
-        void SOpacity_ValueChanged(object sender, ValueChangedEventArgs e)
+        void SaveScriptSettings()
         {
-            ALNotes.BackgroundColor = new Color(0, 0, 0, e.NewValue);
-            Settings.cash.ScriptSettings.Opacity = e.NewValue;
-            Settings.SaveCash();
-        }
-
-        void SAreaSize_ValueChanged(object sender, ValueChangedEventArgs e)
-        {
-            AbsoluteLayout.SetLayoutBounds(ALNotes, new Rectangle(0, 0, w, NotesMaxHeight * e.NewValue));
-            ALNotes.HeightRequest = NotesMaxHeight * e.NewValue;
-            Settings.cash.ScriptSettings.AreaSize = e.NewValue;
+            Settings.cash.ScriptSettings.TextSize = STextSize.Value;
+            Settings.cash.ScriptSettings.Speed = SSpeed.Value;
+            Settings.cash.ScriptSettings.Opacity = SOpacity.Value;
+            Settings.cash.ScriptSettings.AreaSize = SAreaSize.Value;
             Settings.SaveCash();
         }
 

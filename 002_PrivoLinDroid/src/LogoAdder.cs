@@ -64,7 +64,7 @@ namespace BraveLio.LogoAdder
             if (Settings.RecordParts.Count == 0)
                 return;
             var output = Path.Combine(FocusDir, "Focus_" + DateTime.Now.ToString("dd MM yyyy HH mm ss") + ".mp4");
-            FFMpeg.Join(output, Settings.RecordParts.Select(part => part.RecordPath).ToArray());
+            FFMpeg.Join(output, Settings.RecordParts.Select(part => part.RecordPath).ToArray()).ProcessSynchronously();
             Settings.SharedFilePath = output;
         }
 

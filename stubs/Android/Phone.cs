@@ -320,7 +320,14 @@ namespace Android
 
         public void Pick(string target, int index) => Command(find => ((Picker)find(target).Element).SelectedIndex = index);
 
-        public void Slide(string target, double value) => Command(find => ((Slider)find(target).Element).Value = value);
+        /// <summary>A drag of the slider's thumb to the value, as the platform reports one.</summary>
+        public void Slide(string target, double value) => Command(find =>
+        {
+            var slider = (Slider)find(target).Element;
+            ((ISliderController)slider).SendDragStarted();
+            slider.Value = value;
+            ((ISliderController)slider).SendDragCompleted();
+        });
 
         /// <summary>Answers the open alert (its accept text, else cancel) or action sheet.</summary>
         public void Answer(string text) => Invoke(() =>
