@@ -73,8 +73,10 @@ namespace Xamarin.Forms
 
             public void StartTimer(TimeSpan interval, Func<bool> callback)
             {
+                // The timer belongs to the device that started it and ends with it.
+                var phone = Phone.Current;
                 Timer timer = null;
-                timer = new Timer(_ => Phone.Current.Post(() =>
+                timer = new Timer(_ => phone.Post(() =>
                 {
                     if (!callback())
                         timer.Dispose();

@@ -17,19 +17,17 @@ namespace Plugin.Permissions
     {
         public static CrossPermissions Current { get; } = new CrossPermissions();
 
-        /// <summary>What the device's user answers to a request; a test may deny one.</summary>
-        public Dictionary<Permission, PermissionStatus> Answers { get; } = new Dictionary<Permission, PermissionStatus>();
-
-        readonly Dictionary<Permission, PermissionStatus> statuses = new Dictionary<Permission, PermissionStatus>();
+        /// <summary>Each permission's status; a test may set one to Denied, which a request keeps.</summary>
+        public Dictionary<Permission, PermissionStatus> Statuses { get; } = new Dictionary<Permission, PermissionStatus>();
 
         public Task<PermissionStatus> CheckPermissionStatusAsync(Permission permission) =>
-            Task.FromResult(statuses.TryGetValue(permission, out var s) ? s : PermissionStatus.Unknown);
+            Task.FromResult(Statuses.TryGetValue(permission, out var s) ? s : PermissionStatus.Unknown);
 
         public Task<Dictionary<Permission, PermissionStatus>> RequestPermissionsAsync(params Permission[] permissions)
         {
             var result = new Dictionary<Permission, PermissionStatus>();
             foreach (var p in permissions)
-                result[p] = statuses[p] = Answers.TryGetValue(p, out var a) ? a : PermissionStatus.Granted;
+                result[p] = Statuses[p] = Statuses.TryGetValue(p, out var s) && s == PermissionStatus.Denied ? s : PermissionStatus.Granted;
             return Task.FromResult(result);
         }
     }
