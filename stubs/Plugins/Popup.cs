@@ -13,8 +13,6 @@ namespace Rg.Plugins.Popup.Pages
 
         /// <summary>False lets a tap outside the popup close it.</summary>
         protected virtual bool OnBackgroundClicked() => false;
-
-        public bool SendBackgroundClick() => OnBackgroundClicked();
     }
 }
 
