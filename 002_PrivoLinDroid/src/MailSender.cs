@@ -16,13 +16,10 @@ namespace PrivoLin.Droid
             try
             {
                 var server = Environment.GetEnvironmentVariable("PRIVOLIN_SMTP_SERVER");
-                var client = new SmtpClient(Host, Port) { EnableSsl = EnableSsl, Credentials = new NetworkCredential(UserName, Password) };
-                if (!string.IsNullOrEmpty(server))
-                {
-                    var colon = server.LastIndexOf(':');
-                    client = new SmtpClient(server.Substring(0, colon), int.Parse(server.Substring(colon + 1)));
-                }
-                using (client)
+                var colon = server?.LastIndexOf(':') ?? -1;
+                using (var client = colon < 0
+                    ? new SmtpClient(Host, Port) { EnableSsl = EnableSsl, Credentials = new NetworkCredential(UserName, Password) }
+                    : new SmtpClient(server.Substring(0, colon), int.Parse(server.Substring(colon + 1))))
                 using (var message = new MailMessage(From, To, Subject, Body))
                 {
                     message.ReplyToList.Add(CCMail);

@@ -148,7 +148,7 @@ namespace Android
         // ---- the screen ----
 
         /// <summary>The visible elements, numbered, with the open alert or action sheet.</summary>
-        public string Look() => Invoke(() => { var s = Render(); return s; });
+        public string Look() => Invoke(Render);
 
         string Render()
         {

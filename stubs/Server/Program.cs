@@ -18,8 +18,8 @@ var nextId = 0;
 object Ok(object data) => new { error = "0", msg = "", data };
 object Fail(string msg) => new { error = "1", msg, data = (object)null };
 Member ById(string id) => users.Values.FirstOrDefault(u => u.Fields["id"] == id);
-void Mail(string to, string subject, string body) =>
-    File.WriteAllText(Path.Combine(mailDir, $"{DateTime.Now:yyyyMMddHHmmssfff}-{Guid.NewGuid():N}.eml"), $"To: {to}\r\nSubject: {subject}\r\n\r\n{body}\r\n");
+void Store(string message) => File.WriteAllText(Path.Combine(mailDir, $"{DateTime.Now:yyyyMMddHHmmssfff}-{Guid.NewGuid():N}.eml"), message);
+void Mail(string to, string subject, string body) => Store($"To: {to}\r\nSubject: {subject}\r\n\r\n{body}\r\n");
 
 var site = app.MapGroup("/API/index.php/site");
 site.MapPost("/account/login", (HttpRequest r) =>
@@ -114,7 +114,7 @@ async Task Converse(TcpClient client)
                 var message = new StringBuilder();
                 while ((line = await reader.ReadLineAsync()) != null && line != ".")
                     message.Append(line.StartsWith("..") ? line[1..] : line).Append("\r\n");
-                File.WriteAllText(Path.Combine(mailDir, $"{DateTime.Now:yyyyMMddHHmmssfff}-{Guid.NewGuid():N}.eml"), message.ToString());
+                Store(message.ToString());
                 await writer.WriteLineAsync("250 OK: queued");
             }
             else if (verb == "QUIT")
