@@ -119,9 +119,26 @@ namespace PrivoLin.Tests
             Phone.WaitFor("[14] Stop");
             Thread.Sleep(3000);
             Phone.Tap("Stop");
+            Phone.WaitFor("Saving your video..");
+            Phone.Outside();
+            Assert.Contains("Saving your video..", Phone.Look());
             var video = RecordedVideo();
             Assert.InRange(Duration(video), 2.5, 4.5);
             Assert.True(Settings.RecordParts.Single().MergeCompleted);
+        }
+
+        [Fact]
+        public void StoppingBeforeAnyFrameIsWrittenSavesNothing()
+        {
+            StartLoggedIn();
+            OpenCamera();
+            Phone.Tap("Record");
+            Phone.Tap("Stop");
+            for (var i = 0; i < 300 && Phone.Look().Contains("Saving your video.."); i++)
+                Thread.Sleep(100);
+            Assert.Contains("[14] Record", Phone.Look());
+            Assert.Empty(Settings.RecordParts);
+            Assert.Empty(Directory.GetFiles(Path.Combine(Storage, "sdcard"), "*.mp4", SearchOption.AllDirectories));
         }
 
         [Fact]

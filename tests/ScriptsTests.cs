@@ -34,6 +34,8 @@ namespace PrivoLin.Tests
             screen = Phone.WaitFor("[Search: QUARTERLY]");
             Assert.Contains("Quarterly Review", screen);
             Assert.DoesNotContain("Good morning everyone", screen);
+            Phone.Type("Search", null);
+            Assert.Contains("Good morning everyone", Phone.Look());
             Phone.Type("Search", "");
 
             OpenActions("Quarterly Review");

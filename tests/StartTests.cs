@@ -1,3 +1,4 @@
+using System.IO;
 using Xunit;
 
 namespace PrivoLin.Tests
@@ -19,6 +20,10 @@ namespace PrivoLin.Tests
             Start();
             var screen = Phone.WaitFor("Forgot your password?");
             Assert.DoesNotContain("Please select your language", screen);
+
+            File.WriteAllText(Path.Combine(Storage, "files", "Cash.txt"), "");
+            Start();
+            Phone.WaitFor("Please select your language");
         }
 
         [Fact]

@@ -317,10 +317,10 @@ namespace PrivoLin
                         "Email: " + EEmail.Text + "\n" +
                         "Message: " + EMessage.Text + "\n\n" +
                         "Kind Regards\n";
-                    // The send call returns a success flag. A false result and a thrown exception
-                    // each set their own connection message. The reply address passed is the one
-                    // the user typed.
-                    bool Res = DependencyService.Get<IMailSender>().SendEmail("no-reply@lumen.example", "info@lumen.example", EEmail.Text, "Focus AutoQ Enquiry", SendText, 587, "no-reply@lumen.example", "YOUR_SMTP_PASSWORD", "smtp.gmail.com", true);
+                    // The send call runs off the UI thread and returns a success flag. A false result
+                    // and a thrown exception each set their own connection message. The reply
+                    // address passed is the one the user typed.
+                    bool Res = await Task.Run(() => DependencyService.Get<IMailSender>().SendEmail("no-reply@lumen.example", "info@lumen.example", EEmail.Text, "Focus AutoQ Enquiry", SendText, 587, "no-reply@lumen.example", Settings.SmtpPassword, "smtp.gmail.com", true));
                     if (Res)
                     {
 

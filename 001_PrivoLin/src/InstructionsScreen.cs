@@ -284,7 +284,7 @@ namespace PrivoLin
                 HeightRequest = ImgBack.HeightRequest
             };
             // Centers the previous arrow vertically against the 130-high step image: offset = (130
-            // - arrow height) / 2. This uses the height before it is raised to 140 below.
+            // - arrow height) / 2.
             Point point = new Point(5, y + ((ImgStep.HeightRequest - ImgPrevious.HeightRequest) / 2));
             Container.Children.Add(ImgPrevious, point);
             LBPrevious = new CustomLabel()
@@ -336,10 +336,8 @@ namespace PrivoLin
                 VerticalTextAlignment = TextAlignment.Center,
                 TextColor = Color.White
             };
-            // The compound assignment also enlarges ImgStep itself: HeightRequest goes from 130 to
-            // 140 and y advances by 140, leaving a 10-unit gap under the step image. Any later
-            // code that reads ImgStep.HeightRequest sees 140.
-            y += ImgStep.HeightRequest += 10; ;
+            // y advances by the 130-high step image plus a 10-unit gap under it.
+            y += ImgStep.HeightRequest + 10; ;
             Container.Children.Add(LBInstructionLabel, new Point(0, y));
 
             LBInstruction = new CustomLabel()
@@ -352,10 +350,9 @@ namespace PrivoLin
                 VerticalTextAlignment = TextAlignment.Center,
                 TextColor = Color.White
             };
-            // As with ImgStep above, LBInstructionLabel.HeightRequest grows by 10 here and y
-            // advances by that enlarged height. With ButtonHeight 40, the label becomes 50 high
-            // and the instruction text starts 50 below it.
-            y += LBInstructionLabel.HeightRequest += 10;
+            // As with ImgStep above, y advances by the label's height plus a 10-unit gap. With
+            // ButtonHeight 40, the instruction text starts 50 below the label's top.
+            y += LBInstructionLabel.HeightRequest + 10;
             Container.Children.Add(LBInstruction, new Point((w - LBInstruction.WidthRequest) / 2, y));
 
             // Centers the row of five 10-wide dots placed 15 apart: they span 4 * 15 + 10 = 70.

@@ -646,7 +646,7 @@ namespace PrivoLin
             NotesViewItemList = new List<NotesViewItem>();
             for (int i = 0; i < NotesList.Count; i++)
             {
-                var sb = SBSearch.Text.ToUpper();
+                var sb = (SBSearch.Text ?? "").ToUpper();
                 if (NotesList[i].Subject.ToUpper().Contains(sb))
                 {
                     var j = i;

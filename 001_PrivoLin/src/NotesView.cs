@@ -70,7 +70,7 @@ namespace PrivoLin
             LBWords.SetBinding(CustomLabel.FormattedTextProperty, new Binding("Words", BindingMode.Default));
             // Starts where the subject area ends, so the word count sits directly before the
             // arrow.
-            Point point2 = new Point(Frame.WidthRequest - (100 + x + 10 + ImgActions.WidthRequest), y);
+            Point point2 = new Point(Frame.WidthRequest - (100 + 10 + ImgActions.WidthRequest), y);
             Frame.Children.Add(LBWords, point2);
 
             Settings.SetFont(ref Frame);

@@ -90,11 +90,11 @@ namespace PrivoLin
         }
 
         /// <summary>
-        /// Returning true also keeps taps outside the box from closing the popup.
+        /// Returning false keeps taps outside the box from closing the popup.
         /// </summary>
         protected override bool OnBackgroundClicked()
         {
-            return true;
+            return false;
         }
 
        

@@ -57,6 +57,7 @@ namespace PrivoLin
 
         public static Size OptimalSize = new Size(0, 0);
         public static string WebsiteUrl = Environment.GetEnvironmentVariable("PRIVOLIN_WEBSITE_URL") ?? "https://autocue-service.example/API/index.php/";
+        public static string SmtpPassword = Environment.GetEnvironmentVariable("PRIVOLIN_SMTP_PASSWORD");
         public static List<RecordPart> RecordParts = new List<RecordPart>();
         public static string SharedFilePath = "";
         public static DateTime InstructionTime { get; set; }
@@ -112,13 +113,14 @@ namespace PrivoLin
                                 if (res.data.text.Length > 3000)
                                 {
                                     var tmp = res.data.text.Substring(0, 3000);
-                                    tmp = tmp.Remove(tmp.LastIndexOf(' ')).Trim();
+                                    if (tmp.Contains(" "))
+                                        tmp = tmp.Remove(tmp.LastIndexOf(' ')).Trim();
                                     res.data.text = tmp;
                                 }
                                 if (i == 0)
-                                    EnglishNotes.Add(new NotesDetails { Date = DateTime.Now, Notes = res.data.text, Subject = res.data.text.Split(' ')[0] + " " + res.data.text.Split(' ')[1] + " " + res.data.text.Split(' ')[2], Editable = false });
+                                    EnglishNotes.Add(new NotesDetails { Date = DateTime.Now, Notes = res.data.text, Subject = string.Join(" ", res.data.text.Split(' ').Take(3)), Editable = false });
                                 else
-                                    ArabicNotes.Add(new NotesDetails { Date = DateTime.Now, Notes = res.data.text, Subject = res.data.text.Split(' ')[0] + " " + res.data.text.Split(' ')[1], Editable = false });
+                                    ArabicNotes.Add(new NotesDetails { Date = DateTime.Now, Notes = res.data.text, Subject = string.Join(" ", res.data.text.Split(' ').Take(2)), Editable = false });
                             }
                             catch { }
                         }

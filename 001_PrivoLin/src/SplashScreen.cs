@@ -107,15 +107,15 @@ namespace PrivoLin
             loadScreensCompleted = true;
         }
         /// <summary>
-        /// Reads the saved settings file. If it is missing, unreadable or not valid JSON, fresh
-        /// defaults are used: no notes and an empty language, which sends the user to language
-        /// choice.
+        /// Reads the saved settings file. If it is missing, empty, unreadable or not valid JSON,
+        /// fresh defaults are used: no notes and an empty language, which sends the user to
+        /// language choice.
         /// </summary>
         void LoadCash()
         {
             try
             {
-                Settings.cash = JsonConvert.DeserializeObject<Cash>(DependencyService.Get<ILogoAdder>().LoadText("Cash.txt"));
+                Settings.cash = JsonConvert.DeserializeObject<Cash>(DependencyService.Get<ILogoAdder>().LoadText("Cash.txt")) ?? throw new JsonSerializationException("Empty settings file");
             }
             catch
             {
@@ -145,6 +145,9 @@ namespace PrivoLin
             {
                 if (loadScreensCompleted)
                 {
+                    // Ticks queued while the screens were built find the flag cleared, so the
+                    // switch happens once.
+                    loadScreensCompleted = false;
                     // Without a chosen language the user goes to language choice. A user who is
                     // already logged in goes straight to the main page with the saved notes, and
                     // everyone else goes to login.
@@ -165,8 +168,7 @@ namespace PrivoLin
                         Settings.homePage.Content = Settings.logInScreen.MainLayout;
                     }
 
-                    // The timer is stopped only after a screen has been shown, so the switch
-                    // happens once.
+                    // The timer is stopped once a screen has been shown.
                     t.Dispose();
                 }
             });

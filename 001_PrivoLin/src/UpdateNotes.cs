@@ -91,10 +91,9 @@ namespace PrivoLin
                 {
                     LBTop.Text = Settings.cash.Language == "Arabic" ? "تعديل النص" : "Edit Script";
                 }
-                Notes = new NotesDetails { Notes = "", Subject = "",Date =DateTime.Now};
-                // The backing field changes only after Notes runs, so during that call Operation
-                // still returns the previous mode.
+                // The backing field changes before Notes runs, so that call sees the new mode.
                 operation = value;
+                Notes = new NotesDetails { Notes = "", Subject = "",Date =DateTime.Now};
             } }
         //======================================================================================
         public UpdateNotes(int w, int h, HomePage home)

@@ -78,8 +78,8 @@ namespace PrivoLin.Droid
                         //Start RecordVideo
                         recorder = new MediaRecorder();
                         // The preview is rotated 90 degrees for portrait, while the output is
-                        // hinted at 270 degrees, as needed for the front-facing sensor
-                        // orientation.
+                        // hinted at 270 degrees for the front-facing sensor and 90 for the back
+                        // one.
                         CameraPreview.Preview.SetDisplayOrientation(90);
                         // The camera must be unlocked before MediaRecorder.SetCamera, otherwise
                         // the recorder cannot take it from the preview.
@@ -89,7 +89,7 @@ namespace PrivoLin.Droid
                         recorder.SetAudioSource(AudioSource.Mic);
                         recorder.SetOutputFile(path);
                         recorder.SetPreviewDisplay(Surface);
-                        recorder.SetOrientationHint(270);
+                        recorder.SetOrientationHint(Element.Camera == CameraOptions.Front ? 270 : 90);
 
                         CamcorderProfile profile = CamcorderProfile.Get(CamcorderQuality.Q480p);
                         recorder.SetProfile(profile);
@@ -121,6 +121,7 @@ namespace PrivoLin.Droid
                             }
                             catch(System.Exception ex)
                             {
+                                recorder.Release();
                                 var number = Settings.RecordParts.Count - 1;
                                 if (File.Exists(Settings.RecordParts[number].RecordPath))
                                 {
@@ -173,9 +174,8 @@ namespace PrivoLin.Droid
 
                 var path = CameraPreviewRenderer.GetPath();
 
-                // Stop, Release and the logo stamp share one try, so if any of them throws the
-                // next part is never added to RecordParts, while the camera still records into the
-                // new path below; that file then has no entry in the list.
+                // Stop, Release and the logo stamp share one try. If any of them throws, the
+                // recorder is released and the finished part is dropped, as a failed stop does.
                 try
                 {
                     CameraPreviewRenderer.recorder.Stop();
@@ -183,19 +183,25 @@ namespace PrivoLin.Droid
 
                     var logoAdder = new LogoAdder();
                     logoAdder.AddLogo(Settings.RecordParts[Settings.RecordParts.Count - 1], Settings.RecordParts.Count - 1);
-
-                    // The next part is appended only after the finished one is stamped, so the
-                    // last entry in RecordParts is always the file currently being written.
-                    Settings.RecordParts.Add(new RecordPart()
-                    {
-                        MergeCompleted = false,
-                        RecordPath = path
-                    });
                 }
                 catch
                 {
-
+                    CameraPreviewRenderer.recorder.Release();
+                    var number = Settings.RecordParts.Count - 1;
+                    if (File.Exists(Settings.RecordParts[number].RecordPath))
+                    {
+                        File.Delete(Settings.RecordParts[number].RecordPath);
+                    }
+                    Settings.RecordParts.RemoveAt(number);
                 }
+
+                // The next part is appended after the finished one is handed on, so the last
+                // entry in RecordParts is always the file currently being written.
+                Settings.RecordParts.Add(new RecordPart()
+                {
+                    MergeCompleted = false,
+                    RecordPath = path
+                });
 
                 // The camera must be unlocked before a new recorder can take it; failures here are
                 // swallowed, so the setup calls below may then throw from inside the info
@@ -217,7 +223,7 @@ namespace PrivoLin.Droid
 
                 CameraPreviewRenderer.recorder.SetOutputFile(path);
                 CameraPreviewRenderer.recorder.SetPreviewDisplay(CameraPreviewRenderer.Surface);
-                CameraPreviewRenderer.recorder.SetOrientationHint(270);
+                CameraPreviewRenderer.recorder.SetOrientationHint(Settings.cameraScreen.Preview.Camera == CameraOptions.Front ? 270 : 90);
 
                 CamcorderProfile profile = CamcorderProfile.Get(CamcorderQuality.Q480p);
                 
@@ -371,7 +377,8 @@ namespace PrivoLin.Droid
         {
             // Scaling ignores aspect ratio, so the image stretches if width and height differ in
             // proportion from the source.
-            var bitmap = Android.Graphics.Bitmap.CreateScaledBitmap(Android.Graphics.BitmapFactory.DecodeByteArray(imageData, 0, imageData.Length), (int)width, (int)height, false);
+            using (var decoded = Android.Graphics.BitmapFactory.DecodeByteArray(imageData, 0, imageData.Length))
+            using (var bitmap = Android.Graphics.Bitmap.CreateScaledBitmap(decoded, (int)width, (int)height, false))
             using (var ms = new System.IO.MemoryStream())
             {
                 bitmap.Compress(Android.Graphics.Bitmap.CompressFormat.Jpeg, 100, ms);

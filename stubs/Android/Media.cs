@@ -63,7 +63,7 @@ namespace Android.Media
                 timer = new Timer(_ => Phone.Current.Post(() => listener?.OnInfo(this, MediaRecorderInfo.MaxDurationReached, 0)), null, maxDuration, Timeout.Infinite);
         }
 
-        /// <summary>Ends the file: ffmpeg finishes the MP4 when it reads q.</summary>
+        /// <summary>Ends the file: ffmpeg finishes the MP4 when it reads q. As on Android, a stop before any frame was written fails.</summary>
         public void Stop()
         {
             timer?.Dispose();
@@ -73,6 +73,12 @@ namespace Android.Media
             ffmpeg.StandardInput.Close();
             ffmpeg.WaitForExit();
             ffmpeg = null;
+            var probe = new ProcessStartInfo("ffprobe") { RedirectStandardOutput = true, UseShellExecute = false };
+            foreach (var a in new[] { "-v", "error", "-select_streams", "v", "-show_entries", "stream=codec_type", "-of", "csv=p=0", output })
+                probe.ArgumentList.Add(a);
+            using (var p = Process.Start(probe))
+                if (!p.StandardOutput.ReadToEnd().Contains("video"))
+                    throw new InvalidOperationException("stop failed: no video data");
         }
 
         public void Release() => timer?.Dispose();

@@ -361,6 +361,14 @@ namespace Android
                 Activity.Finish();
         });
 
+        /// <summary>A tap outside the open popup.</summary>
+        public void Outside() => Invoke(() =>
+        {
+            dirty = true;
+            var modal = App.MainPage.Navigation.ModalStack;
+            (modal.Count > 0 ? modal[modal.Count - 1] as Rg.Plugins.Popup.Pages.PopupPage : null)?.SendBackgroundClicked();
+        });
+
         /// <summary>Polls the screen until it holds the text.</summary>
         public string WaitFor(string text, int seconds = 15)
         {
@@ -375,7 +383,7 @@ namespace Android
             return screen;
         }
 
-        /// <summary>Reads commands such as tap 7, type 3 text, pick 9 2, slide 12 0.4, back, answer Yes, look, quit.</summary>
+        /// <summary>Reads commands such as tap 7, type 3 text, pick 9 2, slide 12 0.4, back, outside, answer Yes, look, quit.</summary>
         public void Run(TextReader input)
         {
             string line;
@@ -393,11 +401,12 @@ namespace Android
                         case "pick": Pick(rest[..last], int.Parse(rest[(last + 1)..])); break;
                         case "slide": Slide(rest[..last], double.Parse(rest[(last + 1)..], System.Globalization.CultureInfo.InvariantCulture)); break;
                         case "back": Back(); break;
+                        case "outside": Outside(); break;
                         case "answer": Answer(rest); break;
                         case "look": Print(Look()); break;
                         case "quit": return;
                         case "": break;
-                        default: Print("commands: tap N|TEXT, type N TEXT, pick N INDEX, slide N VALUE, back, answer TEXT, look, quit"); break;
+                        default: Print("commands: tap N|TEXT, type N TEXT, pick N INDEX, slide N VALUE, back, outside, answer TEXT, look, quit"); break;
                     }
                 }
                 catch (Exception e) when (e is ArgumentException || e is FormatException || e is InvalidCastException || e is ArgumentOutOfRangeException)

@@ -11,8 +11,15 @@ namespace Rg.Plugins.Popup.Pages
     {
         protected override bool OnBackButtonPressed() => false;
 
-        /// <summary>False lets a tap outside the popup close it.</summary>
-        protected virtual bool OnBackgroundClicked() => false;
+        /// <summary>True lets a tap outside the popup close it.</summary>
+        protected virtual bool OnBackgroundClicked() => true;
+
+        /// <summary>A tap outside the popup, as the device reports one.</summary>
+        public void SendBackgroundClicked()
+        {
+            if (OnBackgroundClicked())
+                PopupNavigation.PopAsync();
+        }
     }
 }
 
