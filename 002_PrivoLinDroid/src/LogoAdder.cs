@@ -15,7 +15,7 @@ namespace BraveLio.LogoAdder
     /// </summary>
     public class LogoAdder : ILogoAdder
     {
-        static string FocusDir => Path.Combine(Android.OS.Environment.ExternalStorageDirectory.AbsolutePath, "Focus");
+        internal static string FocusDir => Path.Combine(Android.OS.Environment.ExternalStorageDirectory.AbsolutePath, "Focus");
 
         public void SaveText(string filename, string text)
         {

@@ -32,7 +32,7 @@ namespace BraveLio.FocusDroid
         /// </summary>
         public static void CreateFiles()
         {
-            var focus = Directory.CreateDirectory(Path.Combine(Android.OS.Environment.ExternalStorageDirectory.AbsolutePath, "Focus")).FullName;
+            var focus = Directory.CreateDirectory(LogoAdder.LogoAdder.FocusDir).FullName;
             using (var logo = typeof(App).Assembly.GetManifestResourceStream("PrivoLin.Images.Logo.png"))
             using (var file = File.Create(Path.Combine(focus, "Logo.png")))
             {

@@ -53,6 +53,8 @@ namespace Android
         public bool Closed { get; private set; }
         public List<string> Toasts { get; } = new List<string>();
         public bool IsUiThread => Thread.CurrentThread == ui;
+        /// <summary>The page shown over the app's page, if any: the top popup.</summary>
+        Page Popup => App.MainPage.Navigation.ModalStack.LastOrDefault();
 
         /// <summary>storage holds the app's files directory and the external storage.</summary>
         public Phone(string storage, TextWriter output)
@@ -155,8 +157,7 @@ namespace Android
             dirty = false;
             items = new List<Item>();
             var text = new StringBuilder("----\n");
-            var modal = App.MainPage.Navigation.ModalStack;
-            Walk(modal.Count > 0 ? modal[modal.Count - 1] : App.MainPage, text, null, null, -1);
+            Walk(Popup ?? App.MainPage, text, null, null, -1);
             if (alert != null)
                 text.Append($"(alert) {alert.Title}: {alert.Message} {string.Join(" ", new[] { alert.Accept, alert.Cancel }.Where(b => b != null).Select(b => $"[{b}]"))}\n");
             if (sheet != null)
@@ -351,10 +352,9 @@ namespace Android
         public void Back() => Invoke(() =>
         {
             dirty = true;
-            var modal = App.MainPage.Navigation.ModalStack;
-            if (modal.Count > 0)
+            if (Popup is Page popup)
             {
-                if (!modal[modal.Count - 1].SendBackButtonPressed())
+                if (!popup.SendBackButtonPressed())
                     App.MainPage.Navigation.PopModalAsync();
             }
             else if (!App.MainPage.SendBackButtonPressed())
@@ -365,8 +365,7 @@ namespace Android
         public void Outside() => Invoke(() =>
         {
             dirty = true;
-            var modal = App.MainPage.Navigation.ModalStack;
-            (modal.Count > 0 ? modal[modal.Count - 1] as Rg.Plugins.Popup.Pages.PopupPage : null)?.SendBackgroundClicked();
+            (Popup as Rg.Plugins.Popup.Pages.PopupPage)?.SendBackgroundClicked();
         });
 
         /// <summary>Polls the screen until it holds the text.</summary>
