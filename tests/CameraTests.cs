@@ -98,12 +98,17 @@ namespace PrivoLin.Tests
             return double.Parse(p.StandardOutput.ReadToEnd().Trim(), CultureInfo.InvariantCulture);
         }
 
-        string RecordedVideo()
+        void WaitUntilSaved()
         {
-            Phone.WaitFor("Saving your video..");
             for (var i = 0; i < 300 && Phone.Look().Contains("Saving your video.."); i++)
                 Thread.Sleep(100);
             Assert.Contains("[14] Record", Phone.Look());
+        }
+
+        string RecordedVideo()
+        {
+            Phone.WaitFor("Saving your video..");
+            WaitUntilSaved();
             var focus = Path.Combine(Storage, "sdcard", "Focus");
             Assert.Empty(Directory.GetFiles(Path.Combine(focus, "Temp")));
             Assert.True(File.Exists(Path.Combine(focus, "Logo.png")));
@@ -133,10 +138,9 @@ namespace PrivoLin.Tests
             StartLoggedIn();
             OpenCamera();
             Phone.Tap("Record");
+            Phone.WaitFor("[14] Stop");
             Phone.Tap("Stop");
-            for (var i = 0; i < 300 && Phone.Look().Contains("Saving your video.."); i++)
-                Thread.Sleep(100);
-            Assert.Contains("[14] Record", Phone.Look());
+            WaitUntilSaved();
             Assert.Empty(Settings.RecordParts);
             Assert.Empty(Directory.GetFiles(Path.Combine(Storage, "sdcard"), "*.mp4", SearchOption.AllDirectories));
         }
