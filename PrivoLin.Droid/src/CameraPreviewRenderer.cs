@@ -93,12 +93,11 @@ namespace PrivoLin.Droid
 
                         CamcorderProfile profile = CamcorderProfile.Get(CamcorderQuality.Q480p);
                         recorder.SetProfile(profile);
-                        // 30005 ms gives segments of about 30 seconds; reaching it raises code 800
-                        // in MyOnInfoListener, which starts the next segment.
+                        // 30005 ms gives segments of about 30 seconds; reaching it raises
+                        // MaxDurationReached in MyOnInfoListener, which starts the next segment.
                         recorder.SetMaxDuration(30005);
 
-                        MyOnInfoListener cTimeCounter = new MyOnInfoListener();
-                        recorder.SetOnInfoListener((MediaRecorder.IOnInfoListener)cTimeCounter);
+                        recorder.SetOnInfoListener(new MyOnInfoListener());
                         recorder.Prepare();
                         recorder.Start();
                         IsRecording = true;
@@ -150,8 +149,7 @@ namespace PrivoLin.Droid
 
             // The name has one-second resolution, so two segments started within the same second
             // get the same path and the second overwrites the first.
-            var path = Android.OS.Environment.ExternalStorageDirectory.AbsolutePath + "/Focus/Temp/Focus_" + System.DateTime.Now.ToString("dd MM yyyy HH mm ss") + $".mp4";
-            return path;
+            return Android.OS.Environment.ExternalStorageDirectory.AbsolutePath + "/Focus/Temp/Focus_" + System.DateTime.Now.ToString("dd MM yyyy HH mm ss") + ".mp4";
         }
 
         protected override void Dispose(bool disposing)
@@ -165,10 +163,9 @@ namespace PrivoLin.Droid
         public static int Index = 1;
         public void OnInfo(MediaRecorder mr, [GeneratedEnum] MediaRecorderInfo what, int extra)
         {
-            // The value 800 is MediaRecorder's max-duration-reached code, fired when the 30005 ms
-            // limit set on the recorder is hit; any other info code is ignored and recording stays
-            // as it is.
-            if (800 == (int)what)
+            // Fired when the 30005 ms limit set on the recorder is hit; any other info code is
+            // ignored and recording stays as it is.
+            if (what == MediaRecorderInfo.MaxDurationReached)
             {
                 Index++;
 
@@ -230,8 +227,7 @@ namespace PrivoLin.Droid
                 CameraPreviewRenderer.recorder.SetProfile(profile);
                 CameraPreviewRenderer.recorder.SetMaxDuration(30005);
 
-                MyOnInfoListener cTimeCounter = new MyOnInfoListener();
-                CameraPreviewRenderer.recorder.SetOnInfoListener((MediaRecorder.IOnInfoListener)cTimeCounter);
+                CameraPreviewRenderer.recorder.SetOnInfoListener(new MyOnInfoListener());
 
                 CameraPreviewRenderer.recorder.Prepare();
                 CameraPreviewRenderer.recorder.Start();
@@ -324,7 +320,7 @@ namespace PrivoLin.Droid
     class ImageResizer : IImageResizer
     {
 
-        #region IImageResizer implementation metoodires
+        #region IImageResizer implementation methods
 
         public byte[] CropImage(byte[] photoToCropBytes, Xamarin.Forms.Rectangle rectangleToCrop, double outputWidth, double outputHeight)
         {
@@ -332,18 +328,18 @@ namespace PrivoLin.Droid
             {
                 // Example: cropping 2000x1600 to 500x400 halves 1000x800 while both halves stay
                 // above the target, ending at 2, so the bitmap is decoded at half size.
-                int type = CalculateInSampleSize((int)rectangleToCrop.Width, (int)rectangleToCrop.Height, (int)outputWidth, (int)outputHeight);
-                var options = new Android.Graphics.BitmapFactory.Options { InSampleSize = type };
+                int sampleSize = CalculateInSampleSize((int)rectangleToCrop.Width, (int)rectangleToCrop.Height, (int)outputWidth, (int)outputHeight);
+                var options = new Android.Graphics.BitmapFactory.Options { InSampleSize = sampleSize };
                 using (var bitmap = Android.Graphics.BitmapFactory.DecodeByteArray(photoToCropBytes, 0, photoToCropBytes.Length, options))
                 {
                     var matrix = new Android.Graphics.Matrix();
-                    // The scale undoes the sample size: with width 2000, output 500 and type 2,
-                    // the 1000-pixel decoded crop is scaled by 0.5 to reach 500.
-                    double size = outputWidth / rectangleToCrop.Width * type;
-                    matrix.PostScale((float)size, (float)size);
+                    // The scale undoes the sample size: with width 2000, output 500 and sample size
+                    // 2, the 1000-pixel decoded crop is scaled by 0.5 to reach 500.
+                    double scale = outputWidth / rectangleToCrop.Width * sampleSize;
+                    matrix.PostScale((float)scale, (float)scale);
                     // Crop coordinates are in full-size pixels, so they are divided by the sample
                     // size to match the smaller decoded bitmap.
-                    using (var resizedBitmap = Android.Graphics.Bitmap.CreateBitmap(bitmap, (int)(rectangleToCrop.X / type), (int)(rectangleToCrop.Y / type), (int)(rectangleToCrop.Width / type), (int)(rectangleToCrop.Height / type), matrix, true))
+                    using (var resizedBitmap = Android.Graphics.Bitmap.CreateBitmap(bitmap, (int)(rectangleToCrop.X / sampleSize), (int)(rectangleToCrop.Y / sampleSize), (int)(rectangleToCrop.Width / sampleSize), (int)(rectangleToCrop.Height / sampleSize), matrix, true))
                     {
                         resizedBitmap.Compress(Android.Graphics.Bitmap.CompressFormat.Jpeg, 50, ms);
                         return ms.ToArray();
@@ -354,7 +350,7 @@ namespace PrivoLin.Droid
 
         #endregion
 
-        #region Helper metoodid
+        #region Helper methods
         public static int CalculateInSampleSize(int inputWidth, int inputHeight, int outputWidth, int outputHeight)
         {
             int inSampleSize = 1;
