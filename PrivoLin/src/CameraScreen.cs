@@ -151,15 +151,15 @@ namespace PrivoLin
         async void LBRecordClickAsync()
         {
             var logoAdder = DependencyService.Get<ILogoAdder>();
-            if (!Settings.Recoding)
+            if (!Settings.Recording)
             {
-                Settings.Recoding = true;
+                Settings.Recording = true;
                 logoAdder.Record(RecordOptions.Start);
                 LBRecord.Text = Settings.cash.Language == "Arabic" ? "إيقاف" : "Stop";
                 return;
             }
             logoAdder.Record(RecordOptions.Stop);
-            Settings.Recoding = false;
+            Settings.Recording = false;
             LBRecord.Text = Settings.cash.Language == "Arabic" ? "تسجيل" : "Record";
             // The segments are joined off the UI thread while the saving popup shows.
             await home.Navigation.PushPopupAsync(new SavingPopup(w, h, home));
@@ -182,7 +182,7 @@ namespace PrivoLin
                 LBOpacity.Text = "الشفافية";
                 LBAreaSize.Text = "المساحة";
                 LBScripts.Text = "النصوص";
-                LBRecord.Text = Settings.Recoding ? "إيقاف" : "تسجيل";
+                LBRecord.Text = Settings.Recording ? "إيقاف" : "تسجيل";
             }
             else
             {
@@ -193,7 +193,7 @@ namespace PrivoLin
                 LBOpacity.Text = "Opacity";
                 LBAreaSize.Text = "Area";
                 LBScripts.Text = "Scripts";
-                LBRecord.Text = Settings.Recoding ? "Stop" : "Record";
+                LBRecord.Text = Settings.Recording ? "Stop" : "Record";
             }
         }
     }

@@ -135,7 +135,7 @@ namespace PrivoLin
             }
         }
 
-        public static bool Recoding = false;
+        public static bool Recording = false;
 
         public static bool IsEnglish(string text)
         {
