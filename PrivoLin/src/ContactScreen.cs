@@ -170,7 +170,7 @@ namespace PrivoLin
                 Text = ""
             };
             // Each field is placed one button height plus a gap below the last. With a button
-            // height of 40, the name field sits at y = 40 and the email field at y = 90.
+            // height of 45, the name field sits at y = 40 and the email field at y = 95.
             y += Settings.ButtonHeight + 10;
             Container.Children.Add(EEmail, new Point(20, y));
 
@@ -264,21 +264,21 @@ namespace PrivoLin
                 HorizontalTextAlignment = TextAlignment.Start
             };
             /*add gestures*/
-            TapGestureRecognizer gestureImgMenu = new TapGestureRecognizer();
-            gestureImgMenu.Command = new Command(() => {
+            TapGestureRecognizer gestureCancel = new TapGestureRecognizer();
+            gestureCancel.Command = new Command(() => {
                 LBCancelClick();
             });
-            LBCancel.GestureRecognizers.Add(gestureImgMenu);
+            LBCancel.GestureRecognizers.Add(gestureCancel);
             TapGestureRecognizer gestureBack = new TapGestureRecognizer();
             gestureBack.Command = new Command(() => {
                 ImgBackClick();
             });
             ImgBack.GestureRecognizers.Add(gestureBack);
-            TapGestureRecognizer gesturem = new TapGestureRecognizer();
-            gesturem.Command = new Command(() => {
+            TapGestureRecognizer gestureSend = new TapGestureRecognizer();
+            gestureSend.Command = new Command(() => {
                 BTSendClickAsync();
             });
-            BTSend.GestureRecognizers.Add(gesturem);
+            BTSend.GestureRecognizers.Add(gestureSend);
         }
 
         async Task BTSendClickAsync()

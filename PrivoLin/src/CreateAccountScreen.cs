@@ -369,7 +369,7 @@ namespace PrivoLin
             // BTCreateAccount for the clipping to line up.
             Frame f1 = new Frame
             {
-                CornerRadius = (float)10,
+                CornerRadius = 10,
                 IsClippedToBounds = true,
                 Padding = new Thickness(0, 0, 0, 0),
                 BackgroundColor = Settings.MainColor,
@@ -499,7 +499,7 @@ namespace PrivoLin
         /// </summary>
         async Task BTCreateAccountClickAsync()
         {
-            bool s = false;
+            bool IsValid = false;
             // Text is never null here, because every entry starts as "" and ResetScreen sets ""
             // again.
             if (EFullName.Text.Length < 1)
@@ -549,12 +549,12 @@ namespace PrivoLin
             else
             {
 
-                s = true;
+                IsValid = true;
             }
             // IsReady stops a second tap from sending another request while one is still awaited.
             // It is set back to true on every path out of the try blocks, so the button is usable
             // again after a failure.
-            if (s && IsReady)
+            if (IsValid && IsReady)
             {
                 IsReady = false;
                 AILoading.IsRunning = true;
@@ -567,7 +567,7 @@ namespace PrivoLin
                     try
                     {
 
-                        var LoginContent = new FormUrlEncodedContent(new[]
+                        var RegisterContent = new FormUrlEncodedContent(new[]
                         {
                    new KeyValuePair<string, string>("data[email]", EEmail.Text),
                    new KeyValuePair<string, string>("data[pwd]", EPassword.Text),
@@ -588,14 +588,14 @@ namespace PrivoLin
                    new KeyValuePair<string, string>("data[linkedin]", ""),
                    new KeyValuePair<string, string>("data[hear_about]", ""),
                 });
-                        var response = await Settings.httpClient.PostAsync(Settings.WebsiteUrl + "site/account/register", LoginContent);
+                        var response = await Settings.httpClient.PostAsync(Settings.WebsiteUrl + "site/account/register", RegisterContent);
 
                         // A non-success HTTP status throws here. The catch below turns that into
                         // the "check your internet connection" message, not the server's own msg.
                         response.EnsureSuccessStatusCode();
-                        var s1 = await response.Content.ReadAsStringAsync();
+                        var reply = await response.Content.ReadAsStringAsync();
                         // The raw body goes through Settings.GetJson before it is deserialized.
-                        string json = Settings.GetJson(s1);
+                        string json = Settings.GetJson(reply);
                         try
                         {
                             // The body is first read as LoginResult. If that throws, the catch
@@ -687,17 +687,17 @@ namespace PrivoLin
             {
                 // On iOS, the optional fields get a suffix in their labels because validation
                 // skips them there.
-                string g = Device.OS == TargetPlatform.iOS ? " (اختيارى)" : "";
+                string optional = Device.OS == TargetPlatform.iOS ? " (اختيارى)" : "";
                 LBTop.Text = "انشاء حساب";
                 LBCancel.Text = "رجوع";
                 EFullName.Placeholder = "الاسم الكامل";
                 EEmail.Placeholder = "البريد الالكترونى";
-                EMobileNumber.Placeholder = "رقم الهاتف " + g;
+                EMobileNumber.Placeholder = "رقم الهاتف " + optional;
                 EPassword.Placeholder = "كلمة المرور";
                 EConfirmPassword.Placeholder = "تأكيد كلمة المرور";
-                PResidence.Title = "بلد الاقامة الحالية " + g;
+                PResidence.Title = "بلد الاقامة الحالية " + optional;
                 PResidence.ItemsSource = ArabicNationalities;
-                PNationality.Title = "الجنسية " + g;
+                PNationality.Title = "الجنسية " + optional;
                 PNationality.ItemsSource = ArabicNationalities;
                 RMale.Text = "ذكر";
                 RFemale.Text = "أنثى";
@@ -711,17 +711,17 @@ namespace PrivoLin
             }
             else
             {
-                string g = Device.OS == TargetPlatform.iOS ? " (Optional)" : "";
+                string optional = Device.OS == TargetPlatform.iOS ? " (Optional)" : "";
                 LBTop.Text = "Create Account";
                 LBCancel.Text = "Back";
                 EFullName.Placeholder = "Full Name";
                 EEmail.Placeholder = "Email";
-                EMobileNumber.Placeholder = "Mobile Number" + g;
+                EMobileNumber.Placeholder = "Mobile Number" + optional;
                 EPassword.Placeholder = "Password";
                 EConfirmPassword.Placeholder = "Confirm Password";
-                PResidence.Title = "Residence" + g;
+                PResidence.Title = "Residence" + optional;
                 PResidence.ItemsSource = EnglishNationalities;
-                PNationality.Title = "Nationality" + g;
+                PNationality.Title = "Nationality" + optional;
                 PNationality.ItemsSource = EnglishNationalities;
                 RMale.Text = "Male";
                 RFemale.Text = "Female";

@@ -97,9 +97,9 @@ namespace PrivoLin
         void InitializeComponents()
         {
             double FontSize = Settings.FontSize;
-            // The Create Account image takes two thirds of the width. With w = 360, W_100 = 240
-            // and move = (360 - 240) / 2 = 60, so the fields are 240 wide and centred.
-            double W_100 = 2 * w / 3d;
+            // The Create Account image takes two thirds of the width. With w = 360, FieldWidth =
+            // 240 and marginX = (360 - 240) / 2 = 60, so the fields are 240 wide and centred.
+            double FieldWidth = 2 * w / 3d;
             //======================================= 
             ImgLogo = new Image
             {
@@ -113,17 +113,17 @@ namespace PrivoLin
             Container.Children.Add(ImgLogo, Logolocation);
 
             //=======================
-            double A = (h - (Settings.ButtonHeight * 2 + Settings.CustomLabelheight+30)) / 2;
+            double y = (h - (Settings.ButtonHeight * 2 + Settings.CustomLabelheight+30)) / 2;
             // Vertical start for the form: half the height left after two buttons, one label and
             // 30 of slack. For example, with h = 640, ButtonHeight = 50 and CustomLabelheight =
             // 30, that is (640 - 160) / 2 = 240. A negative or zero value falls back to 20.
-            A = A > 0 ? A : 20;
+            y = y > 0 ? y : 20;
 
             // Any value above 20 is lifted 30 units toward the top. The fallback of exactly 20 is
-            // kept as is, so A never goes below 20 here.
-            if (A > 20) { A -= 30; }
+            // kept as is, so y never goes below 20 here.
+            if (y > 20) { y -= 30; }
             //=== 
-            double move = (w - W_100) / 2;
+            double marginX = (w - FieldWidth) / 2;
             //==========
 
             LBLogin = new CustomLabel
@@ -137,23 +137,23 @@ namespace PrivoLin
                 HorizontalTextAlignment = TextAlignment.Center
             };
             // The title sits half a button height below the computed start. Every later control is
-            // placed by adding to A, so any change here moves the whole stack.
-            A += Settings.ButtonHeight / 2;
+            // placed by adding to y, so any change here moves the whole stack.
+            y += Settings.ButtonHeight / 2;
 
-            Point LBLoginlocation = new Point(0, A);
+            Point LBLoginlocation = new Point(0, y);
             Container.Children.Add(LBLogin, LBLoginlocation);
             
             //=========================
 
             ALUserName = new AbsoluteLayout
             {
-                WidthRequest = w - move * 2,
+                WidthRequest = w - marginX * 2,
                 HeightRequest = Settings.ButtonHeight,
                 BackgroundColor = Settings.UnFocusColor,
             };
             EUserName = new Entry
             {
-                WidthRequest = w - move * 2,
+                WidthRequest = w - marginX * 2,
                 HeightRequest = Settings.ButtonHeight,
                 BackgroundColor = Settings.UnFocusColor,
                 Text = "",  
@@ -187,23 +187,23 @@ namespace PrivoLin
                 BackgroundColor = Settings.UnFocusColor,
                 OutlineColor = Settings.UnFocusColor,
                 Content = ALUserName,
-                WidthRequest = w - move * 2,
+                WidthRequest = w - marginX * 2,
                 HeightRequest = Settings.ButtonHeight
             };
-            A += Settings.ButtonHeight + 10;
-            Point Frame1Loction = new Point(move, A);
-            Container.Children.Add(FUserName, Frame1Loction);
+            y += Settings.ButtonHeight + 10;
+            Point FUserNameLocation = new Point(marginX, y);
+            Container.Children.Add(FUserName, FUserNameLocation);
             //=========================================
 
             ALPassword = new AbsoluteLayout
             {
-                WidthRequest = w - move * 2,
+                WidthRequest = w - marginX * 2,
                 HeightRequest = Settings.ButtonHeight,
                 BackgroundColor = Settings.UnFocusColor,
             };
             EPassword = new Entry
             {
-                WidthRequest = w - move * 2,
+                WidthRequest = w - marginX * 2,
                 HeightRequest = Settings.ButtonHeight,
                 BackgroundColor = Settings.UnFocusColor,
                 Text = "", 
@@ -250,23 +250,23 @@ namespace PrivoLin
                 BackgroundColor = Settings.UnFocusColor,
                 OutlineColor = Settings.UnFocusColor,
                 Content = ALPassword,
-                WidthRequest = w - move * 2,
+                WidthRequest = w - marginX * 2,
                 HeightRequest = Settings.ButtonHeight
             };
-            A += Settings.ButtonHeight + 10;
-            Point Frame2Loction = new Point(move, A);
-            Container.Children.Add(FPassword, Frame2Loction);
+            y += Settings.ButtonHeight + 10;
+            Point FPasswordLocation = new Point(marginX, y);
+            Container.Children.Add(FPassword, FPasswordLocation);
 
             //==================================================
             ALBTLogin = new AbsoluteLayout
             {
-                WidthRequest = w - move * 2,
+                WidthRequest = w - marginX * 2,
                 HeightRequest = Settings.ButtonHeight,
                 BackgroundColor = Settings.AppColor
             };
             BTLogin = new CustomLabel
             {
-                WidthRequest = w - move * 2,
+                WidthRequest = w - marginX * 2,
                 HeightRequest = Settings.ButtonHeight,
         TextColor = Color.White,
                 BackgroundColor = Settings.AppColor,
@@ -298,12 +298,12 @@ namespace PrivoLin
                 BackgroundColor = Settings.MainColor,
                 OutlineColor = Color.Transparent,
                 Content = ALBTLogin,
-                WidthRequest = w - move * 2,
+                WidthRequest = w - marginX * 2,
                 HeightRequest = Settings.ButtonHeight
             };
 
-            A += Settings.ButtonHeight + 10;
-            Point BTLoginFramelocation = new Point(move, A);
+            y += Settings.ButtonHeight + 10;
+            Point BTLoginFramelocation = new Point(marginX, y);
 
             Container.Children.Add(BTLoginFrame, BTLoginFramelocation);
 
@@ -322,8 +322,8 @@ namespace PrivoLin
                 IsVisible = true
             };
 
-            A += Settings.ButtonHeight + 10;
-            Point LBForgotPasswordlocation = new Point(0, A);
+            y += Settings.ButtonHeight + 10;
+            Point LBForgotPasswordlocation = new Point(0, y);
             Container.Children.Add(LBForgotPassword, LBForgotPasswordlocation);
 
             //==============================================
@@ -338,13 +338,13 @@ namespace PrivoLin
                 HorizontalTextAlignment = TextAlignment.Center
             };
 
-            A += Settings.ButtonHeight;
-            Point LBQuestionlocation = new Point(0, A);
+            y += Settings.ButtonHeight;
+            Point LBQuestionlocation = new Point(0, y);
             Container.Children.Add(LBQuestion, LBQuestionlocation);
 
             BTCreateAccount = new CustomLabel
             {
-                WidthRequest = W_100,
+                WidthRequest = FieldWidth,
                 HeightRequest = Settings.ButtonHeight,
         TextColor = Settings.AppColor,
                 BackgroundColor = Settings.MainColor,
@@ -354,11 +354,11 @@ namespace PrivoLin
                 VerticalTextAlignment = TextAlignment.Center,
                 Margin = new Thickness(0, 0, 0, 0)
             };
-            A += Settings.CustomLabelheight + 10;
+            y += Settings.CustomLabelheight + 10;
 
             ImgCreateAccount = new Image
             {
-                WidthRequest = W_100,
+                WidthRequest = FieldWidth,
                 HeightRequest = Settings.ButtonHeight,
                 Source = ImageSource.FromResource("PrivoLin.Images.CreateAccount.png"),
                 Aspect = Aspect.Fill
@@ -366,7 +366,7 @@ namespace PrivoLin
 
             // The label and the image share one location. The image is added after the label, so
             // it is drawn on top, and only the image carries the tap handler.
-            Point BTCreateAccountlocation = new Point((w - W_100)/2,A);
+            Point BTCreateAccountlocation = new Point((w - FieldWidth)/2,y);
 
             Container.Children.Add(BTCreateAccount, BTCreateAccountlocation);
 
@@ -376,7 +376,7 @@ namespace PrivoLin
             //=====================================================
             AILoading = new ActivityIndicator { Color = Settings.AppColor, IsRunning = false };
             AILoading.WidthRequest = w;
-            A += Settings.ButtonHeight + 10;
+            y += Settings.ButtonHeight + 10;
             // The spinner is placed one button height plus 10 under the login button, which is the
             // same Y as the forgot-password label. The two overlap while loading.
             AILoadingLocation = new Point(0, BTLoginFramelocation.Y+Settings.ButtonHeight+10);
@@ -397,10 +397,10 @@ namespace PrivoLin
             };
 
 
-            // The footer strip is pinned 5 units above the bottom of the given height, whatever A
+            // The footer strip is pinned 5 units above the bottom of the given height, whatever y
             // reached before.
-            A = h-5;
-            Point Footerlocation = new Point(0, A);
+            y = h-5;
+            Point Footerlocation = new Point(0, y);
             Container.Children.Add(LBFooter, Footerlocation);
 
             //==========================================
@@ -485,7 +485,7 @@ namespace PrivoLin
         /// </summary>
         async Task BTLoginClickedAsync()
         {
-            Boolean flag = false;
+            Boolean IsValid = false;
             // Checks run in a fixed order and only the first failing one sets the message: empty
             // email, empty password, password under 6 characters, then the email format.
             if (EUserName.Text.Length < 1)
@@ -506,12 +506,12 @@ namespace PrivoLin
             }
             else
             {
-                flag = true;
+                IsValid = true;
             }
 
             // IsReady blocks a second submit while a request is in flight. It is set back only
             // after the try/catch, so every path, failures included, re-enables the button.
-            if (flag && IsReady)
+            if (IsValid && IsReady)
             {
                 IsReady = false;
                 AILoading.IsRunning = true;

@@ -46,7 +46,7 @@ namespace PrivoLin
         private int CustomLabelheight;
         private int width;
         private Timer t;
-        private CustomLabel LBNoStrories;
+        private CustomLabel LBNoNotes;
         private AbsoluteLayout ALNavigation;
         private CustomLabel LBFooter;
         private Image ImgAccount;
@@ -54,10 +54,10 @@ namespace PrivoLin
         private Image ImgRecordVideo;
         private Image ImgSettings;
 
-        private Point BTAddServiceLocation;
+        private Point BTAddNotesLocation;
         private List<NotesDetails> notesList;
         private Point LVNotesLocation;
-        private Point LBNoStroriesLocation;
+        private Point LBNoNotesLocation;
 
         public List<NotesViewItem> NotesViewItemList { get; set; }
         /// <summary>
@@ -174,7 +174,7 @@ namespace PrivoLin
 
         private void InitializeComponents()
         {
-            var FontSize = 13;
+            var FontSize = Settings.FontSize;
             // The content is 20 narrower than the screen, leaving a 10 margin on each side. For
             // example, w = 400 gives width 380.
             width = w - 20;
@@ -272,8 +272,8 @@ namespace PrivoLin
             };
             // The add icon sits at the right edge with a 10 gap. The label to its left gets the
             // remaining width.
-            BTAddServiceLocation = new Point(ALAddNotes.WidthRequest - (BTAddNotes.WidthRequest + 10), 10);
-            ALAddNotes.Children.Add(BTAddNotes, BTAddServiceLocation);
+            BTAddNotesLocation = new Point(ALAddNotes.WidthRequest - (BTAddNotes.WidthRequest + 10), 10);
+            ALAddNotes.Children.Add(BTAddNotes, BTAddNotesLocation);
 
             LBAddNotes = new CustomLabel
             {
@@ -309,7 +309,7 @@ namespace PrivoLin
 
 
             y = 0;
-            LBNoStrories = new CustomLabel
+            LBNoNotes = new CustomLabel
             {
                 WidthRequest = width+10,
                 FontSize = FontSize,
@@ -321,8 +321,8 @@ namespace PrivoLin
             };
             y = y + 10;
             // The "no notes" label and the list share this position inside the scroll container.
-            LBNoStroriesLocation = new Point(5, y);
-            Container.Children.Add(LBNoStrories, LBNoStroriesLocation);
+            LBNoNotesLocation = new Point(5, y);
+            Container.Children.Add(LBNoNotes, LBNoNotesLocation);
 
             LVNotes = new ListView
             {
@@ -415,7 +415,7 @@ namespace PrivoLin
             });
             FAddNotes.GestureRecognizers.Add(new TapGestureRecognizer
             {
-                Command = new Command(() => BTAddNotesClickAsync())
+                Command = new Command(() => BTAddNotesClick())
             });
             ImgRecordVideo.GestureRecognizers.Add(new TapGestureRecognizer
             {
@@ -423,7 +423,7 @@ namespace PrivoLin
             });
             ImgSettings.GestureRecognizers.Add(new TapGestureRecognizer
             {
-                Command = new Command(() => ImgSettingsClickAsync())
+                Command = new Command(() => ImgSettingsClick())
             });
             ImgAccount.GestureRecognizers.Add(new TapGestureRecognizer
             {
@@ -441,7 +441,7 @@ namespace PrivoLin
             Settings.homePage.Content = Settings.userProfileScreen.MainLayout;
         }
 
-        private void ImgSettingsClickAsync()
+        private void ImgSettingsClick()
         {
             Settings.settingsScreen.ResetLanguage();
             Settings.homePage.Content = Settings.settingsScreen.MainLayout;
@@ -459,8 +459,7 @@ namespace PrivoLin
                 return;
 
             }
-            bool IsPermissionsGranted = false;
-            IsPermissionsGranted = await PermissionChecker.CheckPermissionAsync(Plugin.Permissions.Abstractions.Permission.Camera);
+            bool IsPermissionsGranted = await PermissionChecker.CheckPermissionAsync(Plugin.Permissions.Abstractions.Permission.Camera);
             if (IsPermissionsGranted)
             {
                 IsPermissionsGranted = await PermissionChecker.CheckPermissionAsync(Plugin.Permissions.Abstractions.Permission.Microphone);
@@ -511,8 +510,7 @@ namespace PrivoLin
                     IsBusy = false;
                     return;
                 }
-            bool IsPermissionsGranted = false;
-            IsPermissionsGranted = await PermissionChecker.CheckPermissionAsync(Plugin.Permissions.Abstractions.Permission.Camera);
+            bool IsPermissionsGranted = await PermissionChecker.CheckPermissionAsync(Plugin.Permissions.Abstractions.Permission.Camera);
             if (IsPermissionsGranted)
             {
                 IsPermissionsGranted = await PermissionChecker.CheckPermissionAsync(Plugin.Permissions.Abstractions.Permission.Microphone);
@@ -596,7 +594,7 @@ namespace PrivoLin
             SBSearch.Focus();
         }
 
-        private void BTAddNotesClickAsync()
+        private void BTAddNotesClick()
         {
             
             Settings.updateNotes.ResetLanguage();
@@ -637,11 +635,11 @@ namespace PrivoLin
         /// </summary>
         private void StartSearch()
         {
-            var index = LVNotes.SelectedItem;
+            var selected = LVNotes.SelectedItem;
             int SelIndex = -1;
-            if (index != null)
+            if (selected != null)
             {
-                SelIndex = ((NotesViewItem)index).Index;
+                SelIndex = ((NotesViewItem)selected).Index;
             }
             NotesViewItemList = new List<NotesViewItem>();
             for (int i = 0; i < NotesList.Count; i++)
@@ -649,17 +647,16 @@ namespace PrivoLin
                 var sb = (SBSearch.Text ?? "").ToUpper();
                 if (NotesList[i].Subject.ToUpper().Contains(sb))
                 {
-                    var j = i;
                     // The word count is the number of pieces split on single spaces, so repeated
                     // spaces add to the count.
                     var words = Settings.SetFormattedText("", NotesList[i].Notes.Split(' ').Length.ToString() + (Settings.cash.Language == "Arabic"?" كلمة":" Words"), Color.Blue, Color.White);
                     var subject = Settings.SetFormattedText("", NotesList[i].Subject, Color.Blue, Color.White);
                     NotesViewItemList.Add(new NotesViewItem
                     {
-                        Tag = j.ToString(),
+                        Tag = i.ToString(),
                         Words = words,
                         Subject = subject,
-                        Index = j
+                        Index = i
                     });
                 }
             }
@@ -700,7 +697,7 @@ namespace PrivoLin
             // The container is emptied and refilled so it holds exactly the label and the current
             // list.
             Container.Children.Clear();
-            Container.Children.Add(LBNoStrories, LBNoStroriesLocation);
+            Container.Children.Add(LBNoNotes, LBNoNotesLocation);
             Container.Children.Add(LVNotes, LVNotesLocation);
         }
         private void LVNotes_ItemTapped(object sender, ItemTappedEventArgs e)
@@ -729,11 +726,11 @@ namespace PrivoLin
                 // of them and does nothing.
                 if (action == "View" || action == "معاينة")
                 {
-                    ImgEditClickAsync(Index, false);
+                    ImgEditClick(Index, false);
                 }
                 if (action == "Edit" || action == "تعديل")
                 {
-                    ImgEditClickAsync(Index);
+                    ImgEditClick(Index);
                 }
                 if (action == "Delete" || action == "حذف")
                 {
@@ -742,7 +739,7 @@ namespace PrivoLin
             }
             else
             {
-                ImgEditClickAsync(Index, false);
+                ImgEditClick(Index, false);
             }
         }
 
@@ -765,7 +762,7 @@ namespace PrivoLin
         /// The editor receives a copy, so the list entry stays unchanged until the editor saves.
         /// Edit set to false opens it read-only.
         /// </summary>
-        private void ImgEditClickAsync(int index,bool Edit=true)
+        private void ImgEditClick(int index,bool Edit=true)
         {
             var Notes = new NotesDetails
             {

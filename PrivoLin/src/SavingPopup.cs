@@ -57,7 +57,7 @@ namespace PrivoLin
 
             ALSaving.Children.Add(LBSaving, new Point(0, Settings.ButtonHeight));
 
-            Frame frameAddCategory = new Frame()
+            Frame frameSaving = new Frame()
             {
                 CornerRadius = 10,
                 IsClippedToBounds = true,
@@ -74,7 +74,7 @@ namespace PrivoLin
             // give (100, 355).
             Point framePosition = new Point((w - ALSaving.WidthRequest) / 2, (h - ALSaving.HeightRequest) / 2);
 
-            Container.Children.Add(frameAddCategory, framePosition);
+            Container.Children.Add(frameSaving, framePosition);
 
             
         }

@@ -30,8 +30,8 @@ namespace PrivoLin
 		{
 			var FontSize = Settings.FontSize;
 			// Buttons take 1.7/3 of the width and ButtonX centres them; for example w = 360 gives
-			// vfw = 204 and ButtonX = 78.
-			var vfw = 1.7 * w / 3;
+			// ButtonWidth = 204 and ButtonX = 78.
+			var ButtonWidth = 1.7 * w / 3;
 			ImgLogo = new Image()
 			{
 				HeightRequest = 66.6,
@@ -44,15 +44,15 @@ namespace PrivoLin
 			// Vertical slack left after the two buttons, the prompt label and the 30-unit gap,
 			// halved so the block sits near the middle; for example h = 600, ButtonHeight = 50,
 			// CustomLabelheight = 40 gives (600 - 170) / 2 = 215.
-			var Hwhite = (h- (Settings.ButtonHeight * 2 + Settings.CustomLabelheight + 30))/2;
+			var y = (h- (Settings.ButtonHeight * 2 + Settings.CustomLabelheight + 30))/2;
 			// On screens too short for the block the slack is zero or negative, so a fixed 20
 			// keeps the prompt below the top edge.
-			Hwhite = Hwhite > 0 ? Hwhite : 20;
-			if (Hwhite > 20)
+			y = y > 0 ? y : 20;
+			if (y > 20)
 			{
-				Hwhite -= 10;
+				y -= 10;
 			}
-			var ButtonX = (w - vfw) / 2;
+			var ButtonX = (w - ButtonWidth) / 2;
 			LBSelectLanguage = new CustomLabel()
 			{
 				WidthRequest = w,
@@ -62,12 +62,12 @@ namespace PrivoLin
 				Text = "Please select your language",
 				VerticalTextAlignment = TextAlignment.Center,
 				HorizontalTextAlignment = TextAlignment.Center			};
-			// Hwhite is a running y-offset from here on; each control is placed at its current
+			// y is a running offset from here on; each control is placed at its current
 			// value and then it grows by that control's height plus spacing, so these steps must
 			// stay in order.
-			Hwhite += Settings.ButtonHeight/2;
-			Point LeftLabLoc = new Point(0, Hwhite);
-			Container.Children.Add(LBSelectLanguage, LeftLabLoc);
+			y += Settings.ButtonHeight/2;
+			Point LBSelectLanguageLoc = new Point(0, y);
+			Container.Children.Add(LBSelectLanguage, LBSelectLanguageLoc);
 
             BTArabic = new CustomLabel()
 			{
@@ -83,7 +83,7 @@ namespace PrivoLin
 
 			// The label sits inside a clipping Frame with zero padding so its coloured background
 			// takes the frame's rounded corners.
-			var Framebuttom = new Frame
+			var FArabic = new Frame
 			{
 				CornerRadius = 10,
 				IsClippedToBounds = true,
@@ -94,9 +94,9 @@ namespace PrivoLin
 				WidthRequest = w - 2 * ButtonX,
 				HeightRequest = Settings.ButtonHeight
 			};
-			Hwhite += Settings.CustomLabelheight + 30;
-			Point ButtonLoc = new Point(ButtonX, Hwhite);
-			Container.Children.Add (Framebuttom, ButtonLoc);
+			y += Settings.CustomLabelheight + 30;
+			Point ArabicLoc = new Point(ButtonX, y);
+			Container.Children.Add (FArabic, ArabicLoc);
 
             BTEnglish = new CustomLabel()
             {
@@ -111,7 +111,7 @@ namespace PrivoLin
                 Margin = new Thickness(0, 0, 0, 0)
             };
 
-            var Framebutt = new Frame
+            var FEnglish = new Frame
 			{
 				CornerRadius = 10,
 				IsClippedToBounds = true,
@@ -123,9 +123,9 @@ namespace PrivoLin
 				HeightRequest = Settings.ButtonHeight
 			};
 
-			Hwhite += Settings.ButtonHeight+14;
-			Point Buttonl = new Point(ButtonX, Hwhite);
-			Container.Children.Add(Framebutt, Buttonl);
+			y += Settings.ButtonHeight+14;
+			Point EnglishLoc = new Point(ButtonX, y);
+			Container.Children.Add(FEnglish, EnglishLoc);
 			LBFooter = new CustomLabel
 			{
 				WidthRequest = w,
@@ -137,9 +137,9 @@ namespace PrivoLin
 				HorizontalTextAlignment = TextAlignment.Start
 			};
             // The footer is pinned to the bottom of the screen height rather than following
-            // Hwhite, so it does not move with the buttons above it.
-            Hwhite = h-5;
-			Point FooterLoc = new Point(0, Hwhite);
+            // y, so it does not move with the buttons above it.
+            y = h-5;
+			Point FooterLoc = new Point(0, y);
 			Container.Children.Add(LBFooter, FooterLoc);
             BTArabic.GestureRecognizers.Add(new TapGestureRecognizer() { Command = new Command(() => { BTArabic_Clicked(); }) });
             BTEnglish.GestureRecognizers.Add(new TapGestureRecognizer() { Command = new Command(() => { BTEnglish_Clicked(); }) });

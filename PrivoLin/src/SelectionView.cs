@@ -17,7 +17,7 @@ namespace PrivoLin
     {
         public SelectionView()
         {
-            CustomLabel DataTemplate = new CustomLabel()
+            CustomLabel LBText = new CustomLabel()
             {
                 WidthRequest = Settings.width,
                 HeightRequest = Settings.height,
@@ -29,11 +29,11 @@ namespace PrivoLin
             };
 
             // Binds plain Text rather than FormattedText, unlike the other cells.
-            DataTemplate.SetBinding(Label.TextProperty, new Binding("Text", BindingMode.Default));
-            DataTemplate.HorizontalTextAlignment = TextAlignment.Start;
-            DataTemplate.VerticalTextAlignment = TextAlignment.Center;
+            LBText.SetBinding(Label.TextProperty, new Binding("Text", BindingMode.Default));
+            LBText.HorizontalTextAlignment = TextAlignment.Start;
+            LBText.VerticalTextAlignment = TextAlignment.Center;
 
-            View = DataTemplate;
+            View = LBText;
         }
     }
 }

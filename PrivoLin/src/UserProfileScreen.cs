@@ -123,19 +123,19 @@ namespace PrivoLin
         }
         void InitializeComponents()
         {
-            int iExtra = 23;
+            int MenuHeight = 23;
 
             MenuBar = new AbsoluteLayout()
             {
                 BackgroundColor = Settings.AppColor,
                 WidthRequest = w,
-                HeightRequest = iExtra + 20
+                HeightRequest = MenuHeight + 20
             };
 
             LBTop = new CustomLabel()
             {
                 WidthRequest = w,
-                HeightRequest = iExtra + 20,
+                HeightRequest = MenuHeight + 20,
                 TextColor = Color.White,
                 FontSize = Settings.FontSize + 2,
                
@@ -161,7 +161,7 @@ namespace PrivoLin
             LBCancel = new CustomLabel()
             {
                 WidthRequest = 50,
-                HeightRequest = iExtra + 20,
+                HeightRequest = MenuHeight + 20,
                 TextColor = Color.White,
                 FontSize = Settings.FontSize + 2,
                 Text = "Back",
@@ -180,7 +180,7 @@ namespace PrivoLin
                 Source = ImageSource.FromResource("PrivoLin.Images.UserProfileDefault.png")
             };
             // A corner radius of half the 120 picture size clips the photo into a circle.
-            Frame t=new Frame()
+            Frame FUserPicture=new Frame()
             {
                 CornerRadius=60,
                 IsClippedToBounds=true,
@@ -192,7 +192,7 @@ namespace PrivoLin
                 HeightRequest=ImgUserPicture.HeightRequest
                                 
             };
-            Container.Children.Add(t, new Point(20, 20));
+            Container.Children.Add(FUserPicture, new Point(20, 20));
             LBFullName = new CustomLabel()
             {
                 WidthRequest =w-(20+20+ImgUserPicture.WidthRequest+20),

@@ -50,7 +50,7 @@ namespace PrivoLin
 
             // The button spans two thirds of the width, leaving marge on each side, e.g. w 360
             // gives width 240 and marge 60.
-            double ButtonWitdh = 2 * w / 3.0;
+            double ButtonWidth = 2 * w / 3.0;
 
             ImgLogo = new Image { HeightRequest = 150, WidthRequest = 150, Source = ImageSource.FromResource("PrivoLin.Images.Welcome.png"), Aspect = Aspect.AspectFit };
 
@@ -66,7 +66,7 @@ namespace PrivoLin
             {
                 Y -= 30;
             }
-            double marge = (w - ButtonWitdh) / 2;
+            double marge = (w - ButtonWidth) / 2;
 
             LBWelcome = new CustomLabel
             {

@@ -75,9 +75,9 @@ namespace PrivoLin.Screens
         {
             double fontsize = Settings.FontSize;
 
-            // TempMarginX is the button's width, 1.7/3 of the screen; marginX centres it
+            // ButtonWidth is the button's width, 1.7/3 of the screen; marginX centres it
             // horizontally.
-            double TempMarginX = 1.7 * w / 3;
+            double ButtonWidth = 1.7 * w / 3;
             LBTop = new CustomLabel()
             {
                 WidthRequest = w,
@@ -108,7 +108,7 @@ namespace PrivoLin.Screens
             double y = (h - (Settings.ButtonHeight * 2 + Settings.CustomLabelheight * 2 + 40)) / 2;
             y = y > 0 ? y : 20;
 
-            double marginX = (w - TempMarginX) / 2;
+            double marginX = (w - ButtonWidth) / 2;
 
             ALUserName = new AbsoluteLayout()
             {
@@ -127,7 +127,7 @@ namespace PrivoLin.Screens
 
             // Side padding keeps typed text clear of the icon drawn over the left end of the
             // field, and of the right end once ResetLanguage moves the icon there.
-            double Padding6 = 10 + Settings.ButtonHeight + 40;
+            double SidePadding = 10 + Settings.ButtonHeight + 40;
             CustomEntry userNameEntry = new CustomEntry()
             {
                 WidthRequest = w - 40,
@@ -142,7 +142,7 @@ namespace PrivoLin.Screens
                 Placeholder = "E-Mail",
             };
             userNameEntry.Keyboard = Keyboard.Email;
-            userNameEntry.Padding = new Thickness(Padding6, 25, Padding6, 0);
+            userNameEntry.Padding = new Thickness(SidePadding, 25, SidePadding, 0);
             userNameEntry.HorizontalTextAlignment = TextAlignment.Start;
             EUserName = userNameEntry;
 
@@ -160,8 +160,8 @@ namespace PrivoLin.Screens
             // vertically.
             ALUserName.Children.Add(ImgUserName, new Point(10, Settings.ButtonHeight / 4));
 
-            Point point = new Point(20, y);
-            Container.Children.Add(ALUserName, point);
+            Point ALUserNameLocation = new Point(20, y);
+            Container.Children.Add(ALUserName, ALUserNameLocation);
 
             BTForgetPassword = new CustomLabel()
             {
@@ -179,7 +179,7 @@ namespace PrivoLin.Screens
                 Margin = new Thickness(0, 0, 0, 0),
             };
 
-            var Content = new Frame()
+            var FForgetPassword = new Frame()
             {
                 CornerRadius = 10,
                 IsClippedToBounds = true,
@@ -193,8 +193,8 @@ namespace PrivoLin.Screens
             };
 
             y += Settings.ButtonHeight + 10;
-            Point point2 = new Point(marginX, y);
-            Container.Children.Add(Content, point2);
+            Point FForgetPasswordLocation = new Point(marginX, y);
+            Container.Children.Add(FForgetPassword, FForgetPasswordLocation);
 
             LBQuestion = new CustomLabel()
             {
@@ -212,9 +212,9 @@ namespace PrivoLin.Screens
 
             // LBQuestion gets no text here, only its formatted text from ResetLanguage.
             y += Settings.ButtonHeight + 20;
-            Point point3 = new Point(0, y);
+            Point LBQuestionLocation = new Point(0, y);
 
-            Container.Children.Add(LBQuestion, point3);
+            Container.Children.Add(LBQuestion, LBQuestionLocation);
 
             LBLogin = new CustomLabel()
             {
@@ -231,9 +231,9 @@ namespace PrivoLin.Screens
             };
 
             y += Settings.CustomLabelheight + 10;
-            Point point4 = new Point(0, y);
+            Point LBLoginLocation = new Point(0, y);
 
-            Container.Children.Add(LBLogin, point4);
+            Container.Children.Add(LBLogin, LBLoginLocation);
 
             AILoading = new ActivityIndicator()
             {
@@ -248,7 +248,7 @@ namespace PrivoLin.Screens
 
             // The spinner sits directly below the Reset button, over the space of the question
             // label.
-            AILoadingLocation = new Point(0, point2.Y + Settings.ButtonHeight + 10);
+            AILoadingLocation = new Point(0, FForgetPasswordLocation.Y + Settings.ButtonHeight + 10);
 
             Container.Children.Add(AILoading, AILoadingLocation);
 
