@@ -36,8 +36,7 @@ namespace PrivoLin
                 Aspect = Aspect.Fill,
             };
             ImgIcon.SetBinding(Image.SourceProperty, new Binding("Icon", BindingMode.Default));
-            Point point1 = new Point(5, 5);
-            Content.Children.Add(ImgIcon, point1);
+            Content.Children.Add(ImgIcon, new Point(5, 5));
 
             ImgBackground = new Image()
             {
@@ -48,8 +47,7 @@ namespace PrivoLin
             ImgBackground.SetBinding(Image.SourceProperty, new Binding("Background", BindingMode.Default));
             // The background and the text both start at x = Height, right after the icon square,
             // and share the same Width - Height area; the text is added later so it draws on top.
-            Point point4 = new Point(Height, 0);
-            Content.Children.Add(ImgBackground, point4);
+            Content.Children.Add(ImgBackground, new Point(Height, 0));
 
             LBText = new CustomLabel()
             {
@@ -65,8 +63,7 @@ namespace PrivoLin
 
             LBText.SetBinding(CustomLabel.FormattedTextProperty, new Binding("Text", BindingMode.Default));
 
-            Point point2 = new Point(Height, 0);
-            Content.Children.Add(LBText, point2);
+            Content.Children.Add(LBText, new Point(Height, 0));
             
             Settings.SetFont(ref Content);
 

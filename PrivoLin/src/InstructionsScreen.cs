@@ -154,7 +154,7 @@ namespace PrivoLin
         void SetStepImages(int step)
         {
             for (int i = 0; i < 5; i++)
-                ImgSteps[i].Source = i == step ? Xamarin.Forms.ImageSource.FromResource("PrivoLin.Images.StepTrue.png") : Xamarin.Forms.ImageSource.FromResource("PrivoLin.Images.StepFalse.png");
+                ImgSteps[i].Source = i == step ? ImgStepTrue : ImgStepFalse;
         }
         /// <summary>
         /// Indexed by step - 1, so this array must hold exactly one source per step, five in all.
@@ -285,8 +285,8 @@ namespace PrivoLin
             };
             // Centers the previous arrow vertically against the 130-high step image: offset = (130
             // - arrow height) / 2.
-            Point point = new Point(5, y + ((ImgStep.HeightRequest - ImgPrevious.HeightRequest) / 2));
-            Container.Children.Add(ImgPrevious, point);
+            Point PreviousLocation = new Point(5, y + ((ImgStep.HeightRequest - ImgPrevious.HeightRequest) / 2));
+            Container.Children.Add(ImgPrevious, PreviousLocation);
             LBPrevious = new CustomLabel()
             {
                 WidthRequest = 100,
@@ -298,7 +298,7 @@ namespace PrivoLin
                 HorizontalTextAlignment = TextAlignment.Start,
                 VerticalTextAlignment = TextAlignment.Center
             };
-            Container.Children.Add(LBPrevious, new Point(ImgPrevious.WidthRequest - 5, point.Y));
+            Container.Children.Add(LBPrevious, new Point(ImgPrevious.WidthRequest - 5, PreviousLocation.Y));
 
             ImgNext = new Image()
             {
@@ -309,8 +309,8 @@ namespace PrivoLin
             };
             // Right-aligns the next arrow with a 5-unit margin, using the same vertical centering
             // as the previous arrow.
-            Point point2 = new Point(w - (5 + ImgNext.WidthRequest), y + (ImgStep.HeightRequest - ImgNext.HeightRequest) / 2); ;
-            Container.Children.Add(ImgNext, point2);
+            Point NextLocation = new Point(w - (5 + ImgNext.WidthRequest), y + (ImgStep.HeightRequest - ImgNext.HeightRequest) / 2);
+            Container.Children.Add(ImgNext, NextLocation);
             LBNext = new CustomLabel()
             {
                 WidthRequest = 100,
@@ -324,7 +324,7 @@ namespace PrivoLin
             };
             // The label's right edge ends 5 units inside the arrow, mirroring the previous label,
             // which starts 5 units before the arrow's right edge.
-            Container.Children.Add(LBNext, new Point(w - (ImgNext.WidthRequest + LBNext.WidthRequest - 5), point2.Y));
+            Container.Children.Add(LBNext, new Point(w - (ImgNext.WidthRequest + LBNext.WidthRequest - 5), NextLocation.Y));
 
             LBInstructionLabel = new CustomLabel()
             {
@@ -337,7 +337,7 @@ namespace PrivoLin
                 TextColor = Color.White
             };
             // y advances by the 130-high step image plus a 10-unit gap under it.
-            y += ImgStep.HeightRequest + 10; ;
+            y += ImgStep.HeightRequest + 10;
             Container.Children.Add(LBInstructionLabel, new Point(0, y));
 
             LBInstruction = new CustomLabel()
@@ -351,7 +351,7 @@ namespace PrivoLin
                 TextColor = Color.White
             };
             // As with ImgStep above, y advances by the label's height plus a 10-unit gap. With
-            // ButtonHeight 40, the instruction text starts 50 below the label's top.
+            // ButtonHeight 45, the instruction text starts 55 below the label's top.
             y += LBInstructionLabel.HeightRequest + 10;
             Container.Children.Add(LBInstruction, new Point((w - LBInstruction.WidthRequest) / 2, y));
 

@@ -16,7 +16,7 @@ namespace PrivoLin
 
         public NotesView()
         {
-            AbsoluteLayout Frame = new AbsoluteLayout()
+            AbsoluteLayout Container = new AbsoluteLayout()
             {
                 WidthRequest = Settings.NotesViewWidth,
                 HeightRequest = Settings.NotesViewHeight,
@@ -28,7 +28,7 @@ namespace PrivoLin
 
             ImgActions = new Image()
             {
-                HeightRequest = Frame.HeightRequest - 15,
+                HeightRequest = Container.HeightRequest - 15,
                 Source = ImgArrow,
                 Aspect = Aspect.Fill,
             };
@@ -38,11 +38,11 @@ namespace PrivoLin
             ImgActions.WidthRequest = ImgActions.HeightRequest * 57 / 100;
 
             // Anchored 5 from the right edge, so its x depends on the width computed just above.
-            Frame.Children.Add(ImgActions, new Point(Frame.WidthRequest - (ImgActions.WidthRequest + 5), 5));
+            Container.Children.Add(ImgActions, new Point(Container.WidthRequest - (ImgActions.WidthRequest + 5), 5));
 
             LBSubject = new CustomLabel()
             {
-                WidthRequest = Frame.WidthRequest - (100 + x + ImgActions.WidthRequest + 10),
+                WidthRequest = Container.WidthRequest - (100 + x + ImgActions.WidthRequest + 10),
                 HeightRequest = Settings.CustomLabelheight * 2,
                 TextColor = Color.White,
                 FontAttributes = FontAttributes.Bold,
@@ -54,8 +54,7 @@ namespace PrivoLin
             LBSubject.SetBinding(CustomLabel.FormattedTextProperty, new Binding("Subject", BindingMode.Default));
             LBSubject.SetBinding(CustomLabel.TagProperty, new Binding("Tag", BindingMode.Default));
 
-            Point point = new Point(x, y);
-            Frame.Children.Add(LBSubject, point);
+            Container.Children.Add(LBSubject, new Point(x, y));
 
             LBWords = new CustomLabel()
             {
@@ -70,12 +69,11 @@ namespace PrivoLin
             LBWords.SetBinding(CustomLabel.FormattedTextProperty, new Binding("Words", BindingMode.Default));
             // Starts where the subject area ends, so the word count sits directly before the
             // arrow.
-            Point point2 = new Point(Frame.WidthRequest - (100 + 10 + ImgActions.WidthRequest), y);
-            Frame.Children.Add(LBWords, point2);
+            Container.Children.Add(LBWords, new Point(Container.WidthRequest - (100 + 10 + ImgActions.WidthRequest), y));
 
-            Settings.SetFont(ref Frame);
+            Settings.SetFont(ref Container);
 
-            var Content = new Frame()
+            var Card = new Frame()
             {
                 CornerRadius = 10,
                 IsClippedToBounds = true,
@@ -84,10 +82,10 @@ namespace PrivoLin
 
                 BackgroundColor = NotesViewColor,
                 OutlineColor = Color.Transparent,
-                Content = Frame,
+                Content = Container,
 
-                WidthRequest = Frame.WidthRequest,
-                HeightRequest = Frame.HeightRequest,
+                WidthRequest = Container.WidthRequest,
+                HeightRequest = Container.HeightRequest,
             };
 
             ImgActions.GestureRecognizers.Add(new TapGestureRecognizer()
@@ -98,7 +96,7 @@ namespace PrivoLin
                 })
             });
 
-            View = Content;
+            View = Card;
 
             // Every constructed cell is registered in the shared list, including cells the list
             // view recycles or discards.

@@ -205,12 +205,11 @@ namespace PrivoLin
                 string SearchDate = SelectionList[i].Date.ToString("d-MM-yyyy HH mm").ToUpper();
                 if (SelectionList[i].Subject.ToUpper().Contains(SearchText) || SearchDate.Contains(SearchText))
                 {
-                    int index = i;
                     // Words are counted by splitting on single spaces. Runs of spaces add extra
                     // empty "words", and an empty note counts as 1.
                     FormattedString word = Settings.SetFormattedText("", SelectionList[i].Notes.Split(' ').Length + " Words", Color.Blue, Color.White);
                     FormattedString title = Settings.SetFormattedText("", SelectionList[i].Subject, Color.Blue, Color.Black);
-                    NotesViewItemList.Add(new NotesViewItem() { Words = word, Subject = title, Index = index });
+                    NotesViewItemList.Add(new NotesViewItem() { Words = word, Subject = title, Index = i });
                 }
             }
             // The row list is replaced whole on every rebuild, not updated in place.

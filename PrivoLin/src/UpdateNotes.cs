@@ -124,8 +124,8 @@ namespace PrivoLin
         private void InitializeComponents()
         {
             //Variables
-            double FontSize = 13;
-            int destHeight = 45;
+            double FontSize = Settings.FontSize;
+            int EntryHeight = 45;
             // The content width leaves 10 units of margin on each side: w = 360 gives 340.
             width = w - (10 + 10);
             var TopBarHeight = 23;
@@ -147,28 +147,28 @@ namespace PrivoLin
             MenuBar.Children.Add(LBSave, new Point(w - (LBSave.WidthRequest + 10), 0));
             //*******
             double y = 10;
-            ESubject = new Entry { WidthRequest = width, HeightRequest = destHeight - 2, Text = "", Placeholder = "Title",PlaceholderColor=Color.Silver,FontSize=FontSize+3,TextColor=Color.White,BackgroundColor=Color.Transparent};
-            var ptd = new Point(10, y);
-            Container.Children.Add(ESubject, ptd);
+            ESubject = new Entry { WidthRequest = width, HeightRequest = EntryHeight - 2, Text = "", Placeholder = "Title",PlaceholderColor=Color.Silver,FontSize=FontSize+3,TextColor=Color.White,BackgroundColor=Color.Transparent};
+            var ESubjectLocation = new Point(10, y);
+            Container.Children.Add(ESubject, ESubjectLocation);
             //label
             LBNotes = new CustomLabel { WidthRequest = width, HeightRequest = Settings.CustomLabelheight, Text = " Script", FontSize = FontSize + 3, VerticalTextAlignment = TextAlignment.End, TextColor = Color.Silver };
-            y += destHeight;
+            y += EntryHeight;
             //******
-            var ptr = new Point(10, y);
-            Container.Children.Add(LBNotes, ptr);
+            var LBNotesLocation = new Point(10, y);
+            Container.Children.Add(LBNotes, LBNotesLocation);
            
             // The editor height is the screen height minus the bar, one button height, the caption
             // and 30 units of padding, so the editor roughly fills what remains below the caption.
-            ENotes = new CustomEditor { WidthRequest = width, HeightRequest = h - (LBTop.HeightRequest + Settings.ButtonHeight + LBNotes.HeightRequest + (10) + 20), Text = "", FontSize = FontSize+3, TextColor=Color.White, BackgroundColor=Color.Transparent };
+            ENotes = new CustomEditor { WidthRequest = width, HeightRequest = h - (LBTop.HeightRequest + Settings.ButtonHeight + LBNotes.HeightRequest + 10 + 20), Text = "", FontSize = FontSize+3, TextColor=Color.White, BackgroundColor=Color.Transparent };
             y += (Settings.CustomLabelheight+5);
-            var pte = new Point(10, y);
-            Container.Children.Add(ENotes, pte);
+            var ENotesLocation = new Point(10, y);
+            Container.Children.Add(ENotes, ENotesLocation);
            
             //****| LBNotes |****
             LBReadOnlyNotes = new CustomLabel { WidthRequest = width, Text = "", FontSize = FontSize + 1, TextColor = Color.White,IsVisible=false };
             // The read-only label sits at the editor's position; only one of the two is visible at
             // any time.
-            Container.Children.Add(LBReadOnlyNotes, pte);
+            Container.Children.Add(LBReadOnlyNotes, ENotesLocation);
             
 
             LBFooter = new CustomLabel { WidthRequest = w, HeightRequest = 5, FontSize = FontSize - 2, Text = "", BackgroundColor = Settings.AppColor, VerticalTextAlignment = TextAlignment.Center, HorizontalTextAlignment = TextAlignment.Start   };

@@ -38,7 +38,7 @@ namespace PrivoLin.Models
         /// </summary>
         public CustomEntry()
         {
-           this.PropertyChanged += CustomEntry_PropertyChanged; ;
+           this.PropertyChanged += CustomEntry_PropertyChanged;
         }
 
         private void CustomEntry_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
